@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class TimerLife : MonoBehaviour
+{
+
+    UnityEngine.UI.Text t;
+    public GameObject button;
+    static TimerLife i;
+
+    // Use this for initialization
+    void Start()
+    {
+        t = GetComponent<UnityEngine.UI.Text>();
+        // The next-life button shows only while lives are below the maximum; Update rechecks this
+        // every frame.
+        EnableButton(BonusManager.GetItemBalance("lives") < BonusManager.Instance.maxLives);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        t.text = LivesManager.GetTimerNextLife();
+        EnableButton(BonusManager.GetItemBalance("lives") < BonusManager.Instance.maxLives);
+    }
+
+    public void EnableButton(bool t)
+    {
+        button.SetActive(t);
+    }
+}
