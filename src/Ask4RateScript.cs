@@ -26,9 +26,9 @@ public class Ask4RateScript : MonoBehaviour
         AskText.text = AskText.text.Replace("%1S", TextManager.translate["app_name"]).ToUpper();
         AskText.text = AskText.text.Replace("%1s", TextManager.translate["app_name"]).ToUpper();
         if (Application.loadedLevelName == "Home")
-            CommonAnalytics.ShowAsk4RateHome();
+            CommonAnalytics.Analytics.ShowAsk4RateHome();
         else
-            CommonAnalytics.ShowAsk4RateIngame();
+            CommonAnalytics.Analytics.ShowAsk4RateIngame();
     }
 
     public void YesClicked()
@@ -39,7 +39,7 @@ public class Ask4RateScript : MonoBehaviour
         }, 0);
 
         clicked_yes = true;
-        CommonAnalytics.Ask4RateYes();
+        CommonAnalytics.Analytics.Ask4RateYes();
     }
 
     public void NeverAgainClicked()
@@ -56,7 +56,7 @@ public class Ask4RateScript : MonoBehaviour
         // Only a close without a prior Yes counts as a refusal and plays the back sound.
         if (!clicked_yes)
         {
-            CommonAnalytics.Ask4RateNo();
+            CommonAnalytics.Analytics.Ask4RateNo();
             SoundEventManager.I.PlayMulti(AudioCollection.I.sfx_menu_back, 0f);
         }
     }

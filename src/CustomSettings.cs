@@ -44,7 +44,7 @@ public class CustomSettings : MonoBehaviour
         ButtonCustomSettings oldB = currModeButton;
         switch (mode)
         {
-            case (int)Enums.eMode.Clasic:
+            case (int)Enums.eMode.Classic:
                 if (currModeButton == Btn_Classique)
                     return;
 

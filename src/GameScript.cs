@@ -261,9 +261,12 @@ public class GameScript : MonoBehaviour
 
     public void NextLevel()
     {
-        // GoHome is called on the last level, but execution continues to the lines below.
-        if (Globals.I.level.id == LevelSetterManager.I.levels.Count - 1)
+        // The last level has no next one: go home.
+        if (Globals.I.level.id == LevelSetterManager.I.levels.Count)
+        {
             UIHandler.I.GoHome();
+            return;
+        }
         // Level ids are 1-based, so levels[id] is the next level. For example, id 4 lies at index
         // 3 and levels[4] is level 5.
         Globals.I.level = LevelSetterManager.I.levels[Globals.I.level.id];
@@ -431,9 +434,9 @@ public class GameScript : MonoBehaviour
         Enums.eGameState _state = _mode.GameLoop();
         // Submit stays enabled on levels with empty slots even when the mode reports an incomplete
         // row.
-        submitButton.interactable = _state == Enums.eGameState.Ok || Globals.I.level.withEmpty;
+        submitButton.interactable = _state == Enums.eGameState.CanSubmit || Globals.I.level.withEmpty;
         if(Globals.I.level.mode == Enums.eMode.Versus)
-            submitMakingButton.interactable = _state == Enums.eGameState.Ok || Globals.I.level.withEmpty;
+            submitMakingButton.interactable = _state == Enums.eGameState.CanSubmit || Globals.I.level.withEmpty;
 
         switch (_state)
         {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using CommonAnalytics;
 
 public class TimerLife : MonoBehaviour
 {
