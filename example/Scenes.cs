@@ -85,9 +85,10 @@ public static partial class Scenes
         var c = go.AddComponent<CatScript>();
         c.HomeColor = homeColor;
         var holder = Go("CatHolder", go);
-        holder.AddComponent<Animator>();
+        var sleep = new Animator.Event { trigger = "Sleep" };
+        holder.AddComponent<Animator>().events.Add(sleep);
         holder.AddComponent<TweenRotation>().to = new Vector3(0, 180, 10);
-        holder.AddComponent<TriggerCatsEyes>();
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(sleep.call, holder.AddComponent<TriggerCatsEyes>().Trigger);
         c.Body = Add<SkinnedMeshRenderer>(holder, "Body");
         c.Head = Add<SkinnedMeshRenderer>(holder, "Head");
         c.Tail = Add<SkinnedMeshRenderer>(holder, "Tail");

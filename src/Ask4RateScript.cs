@@ -23,7 +23,7 @@ public class Ask4RateScript : MonoBehaviour
     {
         // Both "%1S" and "%1s" are replaced so either casing of the placeholder in the translated
         // text gets the app name.
-        AskText.text = AskText.text.Replace("%1S", TextManager.translate["app_name"]).ToUpper();
+        AskText.text = AskText.text.Replace("%1S", TextManager.translate["app_name"]);
         AskText.text = AskText.text.Replace("%1s", TextManager.translate["app_name"]).ToUpper();
         if (Application.loadedLevelName == "Home")
             CommonAnalytics.Analytics.ShowAsk4RateHome();

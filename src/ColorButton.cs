@@ -183,6 +183,8 @@ public class ColorButton : MonoBehaviour, IPointerClickHandler , IBeginDragHandl
 			gs.selectedColor.selected = false;
 		if(gs.win)
 			return;
+		gs.selectedColor = this;
+		selected = true;
 		SoundEventManager.I.Play(AudioCollection.I.sfx_ingame_cat_pose); 
 		gs.ApplyColor(color);
 

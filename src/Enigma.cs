@@ -218,7 +218,7 @@ public class Enigma : AbstractMode
 
             if (toBePlacedA == toBePlacedB)
             {
-                return ca[1] == cb[1] ? ca[0].CompareTo(cb[0]) : cb[1].CompareTo(cb[1]);
+                return ca[1] == cb[1] ? ca[0].CompareTo(cb[0]) : cb[1].CompareTo(ca[1]);
             }
             else
                 return toBePlacedB.CompareTo(toBePlacedA);

@@ -529,7 +529,7 @@ public class GameScript : MonoBehaviour
         {
             // Steps back one index so NextLevel reloads the same level. Level 1 uses Max(0, ...)
             // to stay at index 0.
-            Globals.I.level = LevelSetterManager.I.levels[Mathf.Max(0, Globals.I.level.id - 1)];
+            Globals.I.level = LevelSetterManager.I.levels[Mathf.Max(0, Globals.I.level.id - 2)];
             NextLevel();
         }
     }

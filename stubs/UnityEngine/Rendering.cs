@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): rendering and animation objects as plain state, no
 // drawing. Assets are blank placeholders (new Sprite(), new Texture2D(w, h), Shader.Find(name),
-// new Material(shader)); an Animator plays nothing and reports a blank clip; the camera maps screen
-// points to the same world points.
+// new Material(shader)); an Animator plays nothing (a trigger only runs the animation events the
+// scene gave it) and reports a blank clip; the camera maps screen points to the same world points.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -39,8 +39,16 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public Material material;
+        [SerializeField] Material shared;
+        bool own;
         public bool enabled = true;
+
+        // As in Unity: reading material gives this renderer its own copy of the assigned one.
+        public Material material
+        {
+            get { if (shared != null && !own) { shared = new Material(shared); own = true; } return shared; }
+            set { shared = value; own = false; }
+        }
     }
 
     public class MeshRenderer : Renderer { }
@@ -59,7 +67,16 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        public void SetTrigger(string name) { }
+        // The clips' animation events, as the editor's controller holds them (the scene wires them):
+        // a trigger runs its state's events at once, while the animator is active.
+        [System.Serializable]
+        public class Event { public string trigger; public Events.UnityEvent call = new Events.UnityEvent(); }
+        public List<Event> events = new List<Event>();
+
+        public void SetTrigger(string name)
+        {
+            if (isActiveAndEnabled) foreach (var e in events) if (e.trigger == name) e.call.Invoke();
+        }
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { }
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {
