@@ -344,19 +344,19 @@ public abstract class AbstractMode : MonoBehaviour
             // The last try loses only this turn. The level is lost once maxTurn turns are used.
             if (withTries && tries - 1 == 0)
             {
-                turn++;
                 board.interactable = false;
-                if (turn == maxTurn)
+                if (turn + 1 == maxTurn)
                 {
                     return Enums.eGameState.Lost;
                 }
                 else
                 {
-                    if (turn == goal && Globals.I.Custom)
+                    if (turn + 1 == goal && Globals.I.Custom)
                     {
                         AddNewTries(solution);
                         return Enums.eGameState.Lost;
                     }
+                    turn++;
                     //continue
                     if (withTries)
                         tries = maxtries;

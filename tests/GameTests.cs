@@ -375,4 +375,26 @@ public class GameTests
             GlobalManager.Instance.maxEndGameContinueVideoAdsBySession = cap;
         }
     }
+
+    [Fact] // Job 11: a continue resumes the same code — spent tries lose (and offer) again, then the code found wins
+    public void ContinueResumesTheSameCode()
+    {
+        Play.Start("Lives_count", 5);
+        Advertisement.ready = true;
+        try
+        {
+            Play.Level(Lv(11, M.Classic, 4, 6, 1));
+            Play.Guess(Wrong(0));
+            Play.Do("tap PopRight", "wait 1");
+            Clear();
+            for (int i = 1; i < 6; i++) Play.Guess(Wrong(i));
+            var v = Play.Guess(Wrong(6));
+            Assert.Contains("WATCH A VIDEO FOR 5 MORE TRIES AND 30 SECONDS?", v);
+            Assert.DoesNotContain("BadJob", v);
+            Play.Do("tap PopRight", "wait 1");
+            Clear();
+            Assert.Contains("WinPanel:", Play.Guess(Play.Solution()));
+        }
+        finally { Advertisement.ready = false; }
+    }
 }
