@@ -527,10 +527,8 @@ public class GameScript : MonoBehaviour
         }
         else
         {
-            // Steps back one index so NextLevel reloads the same level. Level 1 uses Max(0, ...)
-            // to stay at index 0.
-            Globals.I.level = LevelSetterManager.I.levels[Mathf.Max(0, Globals.I.level.id - 2)];
-            NextLevel();
+            // Retry opens the lost level's own launcher.
+            UIHandler.DisplayLauncher(Globals.I.level);
         }
     }
 

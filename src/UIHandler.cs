@@ -670,9 +670,10 @@ public class UIHandler : MonoBehaviour
         if (FindObjectOfType<UI>().inAnim)
             return;
 
-        // Steps back from the level the launcher moved to. The index is id - 2, so level ids
-        // appear to start at 1 and the launcher has already moved forward one level.
-        Globals.I.level = LevelSetterManager.I.levels[Globals.I.level.id - 2];
+        // After a win, steps back from the level NextLevel moved to (ids are 1-based, so the
+        // index is id - 2); after a loss the launcher shows the lost level itself.
+        if (won)
+            Globals.I.level = LevelSetterManager.I.levels[Globals.I.level.id - 2];
 
         I.LauncherUI.SetActive(false);
         
@@ -863,11 +864,11 @@ public class UIHandler : MonoBehaviour
         
             I.TrackLauncher(Globals.I.level);
 
+        // One back listener at a time: the one for the panel the launcher was opened from.
+        I.LauncherUI.GetComponent<BackButton>().vnt.RemoveAllListeners();
         if (I.WinUI.activeSelf)
         {
             
-            // A listener is added every time the launcher opens and none are removed, so back
-            // callbacks pile up on the button.
             I.LauncherUI.GetComponent<BackButton>().vnt.AddListener(() => { I.BackFromLauncher(true); });
             I.WinUI.SetActive(false);
         }

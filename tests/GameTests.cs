@@ -397,4 +397,24 @@ public class GameTests
         }
         finally { Advertisement.ready = false; }
     }
+
+    [Fact] // Job 9: retry opens the lost level's launcher (level 1 too), and its back returns to the panel it came from, however often
+    public void LauncherBackAndRetry()
+    {
+        Play.Start("Lives_count", 5);
+        Play.Level(Lv(11, M.Classic, 4, 6, 10));
+        Play.Guess(Play.Solution());
+        Assert.Contains("WinPanel:", Play.Do("tap Next", "tap CloseLauncher", "tap Next", "key escape"));
+        Assert.Equal(11, Globals.I.level.id);
+        Assert.Contains("LEVEL 12", Play.Do("tap Next"));
+        Play.Level(Lv(11, M.Classic, 4, 6, 1));
+        Play.Guess(Wrong(0));
+        Assert.Contains("LEVEL 11", Play.Do("wait 3", "tap Retry", "tap CloseLauncher", "tap Retry"));
+        Assert.Contains("LostPanel:", Play.Do("key escape"));
+        Assert.Equal(11, Globals.I.level.id);
+        Play.Level(Lv(1, M.Classic, 4, 6, 1));
+        Play.Do("tap PopOk");
+        Play.Guess(Wrong(0));
+        Assert.Contains("LevelName: LEVEL 1\n", Play.Do("wait 3", "tap Retry"));
+    }
 }
