@@ -253,8 +253,8 @@ public class GameScript : MonoBehaviour
         SoundEventManager.I.Play(AudioCollection.I.sfx_menu_click);
         TrackRetry(Globals.I.level);
 
-        // A life is charged only if a guess was submitted in this round.
-        if (MadeMove) BonusManager.TakeItem("lives", 1);
+        // A life is charged only if a guess was submitted in this round of a story level.
+        if (!Globals.I.Custom && Globals.I.level.mode != Enums.eMode.Versus && MadeMove) BonusManager.TakeItem("lives", 1);
 
         NewGame();
     }
@@ -535,6 +535,7 @@ public class GameScript : MonoBehaviour
     void Win()
     {
         win = true;
+        MadeMove = false;
         TrackWin(Globals.I.level);
         if (selectedColor != null)
             selectedColor.selected = false;
@@ -632,6 +633,7 @@ public class GameScript : MonoBehaviour
     public void Lost()
     {
         win = true;
+        MadeMove = false;
         TrackLost(Globals.I.level);
         if (selectedColor != null)
             selectedColor.selected = false;

@@ -417,4 +417,28 @@ public class GameTests
         Play.Guess(Wrong(0));
         Assert.Contains("LevelName: LEVEL 1\n", Play.Do("wait 3", "tap Retry"));
     }
+
+    [Fact] // Jobs 9 and 20: a finished game charges no more — Home from the win panel keeps the lives, from the lost panel takes only the loss's life
+    public void HomeAfterTheGameEnds()
+    {
+        Play.Start("Lives_count", 5);
+        Play.Level(Lv(11, M.Classic, 4, 6, 10));
+        Play.Guess(Play.Solution());
+        Play.Do("wait 2", "tap WinHome");
+        Assert.Equal(5, Lives);
+        Play.Level(Lv(11, M.Classic, 4, 6, 1));
+        Play.Guess(Wrong(0));
+        Play.Do("wait 3", "tap LostHome");
+        Assert.Equal(4, Lives);
+    }
+
+    [Fact] // Job 9: restart in a custom game after a move takes no life (custom and versus games have none)
+    public void RestartCustomGameKeepsLives()
+    {
+        Play.Start("Lives_count", 5);
+        Play.Level(Custom(1, 5));
+        Play.Guess(Wrong(0));
+        Assert.DoesNotContain("Row(Clone)", Play.Do("tap Pause", "tap Restart"));
+        Assert.Equal(5, Lives);
+    }
 }
