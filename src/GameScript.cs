@@ -556,7 +556,6 @@ public class GameScript : MonoBehaviour
 
         if (Globals.I.Custom)
         {
-            BonusManager.GiveItem("coins", Globals.I.coinsCustom);
             UIHandler.I.coins_ratio = _mode.GetTurnRatio();
         }
 

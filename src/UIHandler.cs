@@ -557,9 +557,10 @@ public class UIHandler : MonoBehaviour
                 I.w_level.transform.parent.gameObject.SetActive(false);
                 I.w_coins_panel.SetActive(true);
                 // Example: coinsGoal 10, ratio 0.25 gives pass 3, so 10 - 3 = 7 coins are taken
-                // from coinsCustom for the shown total.
+                // from coinsCustom for the shown total, the coins paid.
                 int pass = Mathf.CeilToInt((Globals.I.coinsGoal * coins_ratio));
                 pass = Globals.I.coinsCustom - (Globals.I.coinsGoal - pass);
+                BonusManager.GiveItem("coins", pass);
                 I.w_coins_custom.text = pass.ToString() + "/" + Globals.I.coinsCustom.ToString();
 
                 I.w_next_button.SetActive(false);

@@ -207,7 +207,7 @@ public class GameTests
         return l;
     }
 
-    [Fact] // Job 6: a goal of several codes — good job / bad job between codes, turns counted, coins paid on a win
+    [Fact] // Job 6: a goal of several codes — good job / bad job between codes, turns counted, the coins shown paid on a win
     public void GoalOfSeveralCodes()
     {
         Play.Start("coins_count", 1);
@@ -224,7 +224,7 @@ public class GameTests
         v = Play.Guess(Play.Solution());
         Assert.Contains("CoinsWon: 7/9", v);
         Assert.DoesNotContain("[Next]", v);
-        Assert.Equal(10, Play.Pref("coins_count"));
+        Assert.Equal(1 + 7, Play.Pref("coins_count"));
     }
 
     [Fact] // AbstractMode.SubmitAnswer: the last try of a custom game's last code loses the game, not a life
