@@ -439,9 +439,9 @@ public static partial class Scenes
         gs.submitButton.onClick.AddListener(gs.SubmitAnswer);
         h.UITopBoard = board.transform;
 
-        // Versus: the code maker's row stays active through the breaking phase (Versus reads it then).
+        // Versus: the code maker's row sits in MakingPan, hidden while the other player breaks the code.
         var making = Go("MakingPan", fb, false);
-        var uiMaking = Go("UIMaking", fb, false);
+        var uiMaking = Go("UIMaking", making, false);
         uiMaking.transform.localPosition = new Vector3(-400, -150, 0);
         var code = Row(uiMaking, "Code");
         gs.submitMakingButton = Btn(making, "SubmitCode", gs.SubmitAnswer);

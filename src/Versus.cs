@@ -278,7 +278,7 @@ public class Versus : AbstractMode
                 }
                 round += 1;
                 turn += 1;
-                BoardScript bs = UIMaking.GetComponentInChildren<BoardScript>();
+                BoardScript bs = UIMaking.GetComponentInChildren<BoardScript>(true);
                 bs.Reset();
                 bs.Set(toGuess);
                 bs.interactable = true;

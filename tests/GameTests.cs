@@ -441,4 +441,16 @@ public class GameTests
         Assert.DoesNotContain("Row(Clone)", Play.Do("tap Pause", "tap Restart"));
         Assert.Equal(5, Lives);
     }
+
+    [Fact] // Job 7: the code maker's row is hidden while the code is broken, and back when the time runs out
+    public void VersusHidesTheCode()
+    {
+        Play.Start();
+        Play.Level(Lv(0, M.Versus, 4, 6, 2, 20));
+        foreach (var c in new[] { C.Red, C.Blue, C.Yellow, C.Black }) Play.Do("tap " + Play.Button(c));
+        Assert.DoesNotContain("Code: ", Play.Do("tap SubmitCode"));
+        var v = Play.Do("wait 21");
+        Assert.Contains("PlayerMaking: Player 2, make a code", v);
+        Assert.Contains("Code: _ _ _ _", v);
+    }
 }
