@@ -174,14 +174,14 @@ public class Enigma : AbstractMode
             //cancel a try if too similar to the correct answer. because you know... kinda useless if it's 100% (or max% possible) similar
             if (board.CheckSolution(solution))
             {
-                Destroy(temp);
+                DestroyImmediate(temp);
                 continue;
             }
 
             // A row identical to an earlier one is discarded and drawn again.
             if (CheckDoubleLine(board))
             {
-                Destroy(temp);
+                DestroyImmediate(temp);
                 continue;
             }
 

@@ -453,4 +453,17 @@ public class GameTests
         Assert.Contains("PlayerMaking: Player 2, make a code", v);
         Assert.Contains("Code: _ _ _ _", v);
     }
+
+    [Fact] // Job 2: typing again the last pre-played row of level 5 is the same try (rejected pre-played rows are gone at once)
+    public void EnigmaLastRowIsTheSameTry()
+    {
+        Play.Start();
+        UnityEngine.Random.seed = 2;
+        var v = Play.Level(5);
+        var last = Regex.Matches(v, @"Row\(Clone\) \d: (.*?)   red").Cast<Match>().Last().Groups[1].Value;
+        var tries = Regex.Match(v, @"TriesLeft: \d+").Value;
+        v = Play.Guess(last.Split(' ').Select(x => (C)System.Enum.Parse(typeof(C), x)).ToArray());
+        Assert.Contains("YOU ALREADY TRIED THIS!", v);
+        Assert.Contains(tries + "\n", Play.Do("wait 1"));
+    }
 }
