@@ -614,6 +614,8 @@ public static partial class Scenes
         tuto.stepsLevel4 = new[] { Step("res_tuto_enigma") };
         tuto.stepsLevel7 = new[] { Step("res_tuto_memory") };
         tuto.stepsLevel10 = new[] { Step("res_tuto_time", h.PanelTimer) };
+        // A one-step level's step ends with its popup's OK, and the arrow goes with it.
+        foreach (var one in new[] { tuto.stepsLevel2, tuto.stepsLevel4, tuto.stepsLevel7, tuto.stepsLevel10 }) one[0].call.AddListener(tuto.DisableArrow);
     }
 
     static PlayerUI Player(GameObject parent, int i)

@@ -466,4 +466,14 @@ public class GameTests
         Assert.Contains("YOU ALREADY TRIED THIS!", v);
         Assert.Contains(tries + "\n", Play.Do("wait 1"));
     }
+
+    [Fact] // Job 10: on a one-step tutorial level the arrow goes with the popup's OK
+    public void TutorialArrowGoesWithTheStep()
+    {
+        Play.Start();
+        Play.Level(2);
+        Assert.NotNull(Host.Find("Arrow"));
+        Play.Do("tap PopOk");
+        Assert.Null(Host.Find("Arrow"));
+    }
 }
