@@ -42,7 +42,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
     }
@@ -95,7 +94,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") { object v; return D.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 
         public static bool HasKey(string key) { return D.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (D.Remove(key)) dirty = true; }
         public static void DeleteAll() { D.Clear(); dirty = true; }
 
         public static void Save()
@@ -118,7 +116,6 @@ namespace UnityEngine
         public TextAsset() : this("") { }
         public TextAsset(string text) { _text = text; }
         public string text { get { return _text; } }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(_text); } }
         public override string ToString() { return _text; }
     }
 

@@ -52,8 +52,7 @@ namespace UnityEngine
         {
             if (typeof(Transform).IsAssignableFrom(type)) return _transform;
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             var c = AddRaw(type);
             Cloner.Fill(c, 0);
             var mb = c as MonoBehaviour;
