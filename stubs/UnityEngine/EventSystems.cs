@@ -11,29 +11,21 @@ namespace UnityEngine.EventSystems
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
 
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
-        public bool used { get; private set; }
-        public void Use() { used = true; }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left, Right, Middle }
-
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
-        public int pointerId;
-        public Vector2 position, pressPosition, delta;
-        public Camera pressEventCamera, enterEventCamera;
+        public Vector2 position;
+        public Camera pressEventCamera;
         public List<GameObject> hovered = new List<GameObject>();
-        public GameObject pointerEnter, pointerPress, rawPointerPress, pointerDrag;
+        public GameObject pointerPress, pointerDrag;
         public bool eligibleForClick, dragging;
-        public int clickCount;
-        public InputButton button;
     }
 
     public abstract class UIBehaviour : MonoBehaviour
@@ -43,8 +35,6 @@ namespace UnityEngine.EventSystems
         protected virtual void Start() { }
         protected virtual void OnDisable() { }
         protected virtual void OnDestroy() { }
-        public virtual bool IsActive() { return isActiveAndEnabled; }
-        public bool IsDestroyed() { return this == null; }
     }
 
     public class EventSystem : UIBehaviour

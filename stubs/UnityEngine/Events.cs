@@ -30,7 +30,6 @@ namespace UnityEngine.Events
         }
 
         protected void Add(Delegate d) { (_calls ??= new List<Delegate>()).Add(d); }
-        protected void Remove(Delegate d) { _calls?.Remove(d); }
         public void RemoveAllListeners() { _calls?.Clear(); }
 
         protected void InvokeAll(object[] args)
@@ -54,7 +53,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
         public void Invoke() { InvokeAll(new object[0]); }
     }
 
@@ -62,7 +60,6 @@ namespace UnityEngine.Events
     public abstract class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
         public void Invoke(T0 arg0) { InvokeAll(new object[] { arg0 }); }
     }
 }

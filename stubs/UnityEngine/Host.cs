@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): Host, the player's side (not Unity's API; only example/ and
 // tests/ call it) — scene builders, frames, prefabs, and input delivered through the EventSystems handlers
-// the way Unity's input module does it (press, release, click, drag, drop; handlers found up the parents).
+// the way Unity's input module does it (press, release, click, drag; handlers found up the parents).
 using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
@@ -45,7 +45,7 @@ namespace UnityEngine
             Send<IPointerUpHandler>(d.pointerPress, d, (h, e) => h.OnPointerUp(e));
             bool clicked = d.pointerPress != null && d.pointerPress == Handler<IPointerClickHandler>(go)
                 && Send<IPointerClickHandler>(d.pointerPress, d, (h, e) => h.OnPointerClick(e));
-            d.pointerPress = d.rawPointerPress = null;
+            d.pointerPress = null;
             return clicked;
         }
 
@@ -56,7 +56,7 @@ namespace UnityEngine
             var d = Press(go);
             Run(seconds);
             Send<IPointerUpHandler>(d.pointerPress, d, (h, e) => h.OnPointerUp(e));
-            d.pointerPress = d.rawPointerPress = null;
+            d.pointerPress = null;
         }
 
         public static void Drag(string from, string to)
@@ -67,8 +67,6 @@ namespace UnityEngine
             var d = Press(a);
             d.pointerDrag = Handler<IDragHandler>(a);
             d.position = b.transform.position;
-            d.delta = d.position - d.pressPosition;
-            d.pointerEnter = b;
             d.hovered = Chain(b);
             if (d.pointerDrag != null)
             {
@@ -85,11 +83,9 @@ namespace UnityEngine
             Send<IPointerUpHandler>(d.pointerPress, d, (h, e) => h.OnPointerUp(e));
             if (d.pointerPress != null && d.eligibleForClick && d.pointerPress == Handler<IPointerClickHandler>(b))
                 Send<IPointerClickHandler>(d.pointerPress, d, (h, e) => h.OnPointerClick(e));
-            else if (d.dragging)
-                Send<IDropHandler>(Handler<IDropHandler>(b), d, (h, e) => h.OnDrop(e));
             if (d.dragging) Send<IEndDragHandler>(d.pointerDrag, d, (h, e) => h.OnEndDrag(e));
             d.dragging = false;
-            d.pointerPress = d.rawPointerPress = null;
+            d.pointerPress = null;
         }
 
         public static void Escape() { Engine.nextKeys.Add(KeyCode.Escape); }
@@ -113,17 +109,11 @@ namespace UnityEngine
         {
             var d = new PointerEventData(EventSystem.current)
             {
-                pointerId = PointerInputModule.kMouseLeftId,
                 position = go.transform.position,
                 pressEventCamera = Camera.main,
-                enterEventCamera = Camera.main,
-                pointerEnter = go,
                 hovered = Chain(go),
                 eligibleForClick = true,
-                clickCount = 1,
-                rawPointerPress = go,
             };
-            d.pressPosition = d.position;
             last = d;
             var h = Handler<IPointerDownHandler>(go);
             Send<IPointerDownHandler>(h, d, (x, e) => x.OnPointerDown(e));

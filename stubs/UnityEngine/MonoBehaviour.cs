@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): MonoBehaviour (coroutines, Invoke, print) and the yield
+// Stand-in for the Unity engine (UnityEngine): MonoBehaviour (coroutines, Invoke) and the yield
 // instructions (WaitForSeconds in scaled time, WaitForEndOfFrame, Coroutine, AsyncOperation).
 using System;
 using System.Collections;
@@ -34,7 +34,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) { Stop(c => c.routine == routine); }
         public void StopCoroutine(Coroutine routine) { Stop(c => c == routine); }
         public void StopCoroutine(string methodName) { Stop(c => c.method == methodName); }
-        public void StopAllCoroutines() { Stop(c => true); }
 
         void Stop(Predicate<Coroutine> which)
         {
@@ -48,8 +47,6 @@ namespace UnityEngine
             yield return new WaitForSeconds(time);
             Engine.FindMethod(GetType(), methodName, 0).Invoke(this, null);
         }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }
@@ -79,6 +76,5 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation = true;
     }
 }

@@ -26,7 +26,6 @@ namespace UnityEngine
             get { return _parent == null ? _rot : _parent.rotation * _rot; }
             set { localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
         }
-        public Vector3 localEulerAngles { get { return _rot.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 localScale { get { return _scale; } set { _scale = value; hasChanged = true; } }
 
@@ -65,7 +64,6 @@ namespace UnityEngine
             l.Insert(Mathf.Clamp(index, 0, l.Count), this);
         }
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
         // A path of child names ("a/b"), inactive children included.
         public Transform Find(string name)
