@@ -51,7 +51,11 @@ public class Pan : MonoBehaviour
         // f is the curve's value; In comes back from where Out goes.
         public void Apply(bool inward, float f)
         {
-            if (!hasRest) { rest = rect.anchoredPosition; hasRest = true; }
+            if (!hasRest)
+            {
+                rest = rect.anchoredPosition;
+                hasRest = true;
+            }
             if (mode == Transition.Rotation)
             {
                 rect.localRotation = Quaternion.Euler(0f, 0f, amplRotation * f);
@@ -73,15 +77,20 @@ public class Pan : MonoBehaviour
     UI ui;
     int version;
 
-    void OnEnable() { Play(true); }
+    void OnEnable()
+    {
+        Play(true);
+    }
 
-    void OnDisable() { Play(false); }
+    void OnDisable()
+    {
+        Play(false);
+    }
 
     void Play(bool inward)
     {
         version++;
         if (ui == null) ui = FindObjectOfType<UI>();
-        if (ui == null) return;
         foreach (Anim a in anim)
         {
             if (a.active == (inward ? Active.Out : Active.In)) continue;

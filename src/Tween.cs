@@ -3,15 +3,11 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
-/// Plays a value from `from` to `to` (forward) or back (reverse) over `duration` after `delay`;
-/// onFinish runs at the end of each pass. Loop and PingPong start a new pass after each one.
-/// inverseReadingIn reads the curve from its end (an ease-out becomes an ease-in).
+/// Plays a value from "from" to "to" (forward) or back (reverse) over duration after delay;
+/// onFinish runs at the end. inverseReadingIn reads the curve from its end (an ease-out becomes an ease-in).
 /// </summary>
 public abstract class Tween : MonoBehaviour
 {
-    public enum Style { Once, Loop, PingPong }
-
-    public Style style;
     public Lerp curve;
     public float delay;
     public float duration = 0.3f;
@@ -21,11 +17,20 @@ public abstract class Tween : MonoBehaviour
     bool playing, forward;
     float wait, t;
 
-    public void PlayForward() { Play(true); }
+    public void PlayForward()
+    {
+        Play(true);
+    }
 
-    public void PlayReverse() { Play(false); }
+    public void PlayReverse()
+    {
+        Play(false);
+    }
 
-    public void Stop() { playing = false; }
+    public void Stop()
+    {
+        playing = false;
+    }
 
     void Play(bool fwd)
     {
@@ -38,19 +43,16 @@ public abstract class Tween : MonoBehaviour
     void Update()
     {
         if (!playing) return;
-        if (wait > 0f) { wait -= Time.deltaTime; return; }
+        if (wait > 0f)
+        {
+            wait -= Time.deltaTime;
+            return;
+        }
         t = duration > 0f ? Mathf.Min(1f, t + Time.deltaTime / duration) : 1f;
         float f = inverseReadingIn ? 1f - curve.Evaluate(1f - t) : curve.Evaluate(t);
         Apply(forward ? f : 1f - f);
         if (t < 1f) return;
-        if (style == Style.Once)
-            playing = false;
-        else
-        {
-            wait = delay;
-            t = 0f;
-            if (style == Style.PingPong) forward = !forward;
-        }
+        playing = false;
         onFinish.Invoke();
     }
 
@@ -61,14 +63,20 @@ public class TweenAnchoredPosition : Tween
 {
     public Vector2 from, to;
 
-    protected override void Apply(float f) { GetComponent<RectTransform>().anchoredPosition = from + (to - from) * f; }
+    protected override void Apply(float f)
+    {
+        GetComponent<RectTransform>().anchoredPosition = from + (to - from) * f;
+    }
 }
 
 public class TweenScale : Tween
 {
     public Vector3 from, to = Vector3.one;
 
-    protected override void Apply(float f) { transform.localScale = from + (to - from) * f; }
+    protected override void Apply(float f)
+    {
+        transform.localScale = from + (to - from) * f;
+    }
 }
 
 /// <summary>
@@ -78,14 +86,20 @@ public class TweenRotation : Tween
 {
     public Vector3 from, to;
 
-    protected override void Apply(float f) { transform.localRotation = Quaternion.Euler(from + (to - from) * f); }
+    protected override void Apply(float f)
+    {
+        transform.localRotation = Quaternion.Euler(from + (to - from) * f);
+    }
 }
 
 public class TweenColor : Tween
 {
     public Color from, to = Color.white;
 
-    protected override void Apply(float f) { GetComponent<Graphic>().color = from + (to - from) * f; }
+    protected override void Apply(float f)
+    {
+        GetComponent<Graphic>().color = from + (to - from) * f;
+    }
 }
 
 /// <summary>
@@ -96,5 +110,8 @@ public class TweenFade : Tween
 {
     public float from, to = 1f;
 
-    protected override void Apply(float f) { GetComponent<CanvasGroup>().alpha = from + (to - from) * f; }
+    protected override void Apply(float f)
+    {
+        GetComponent<CanvasGroup>().alpha = from + (to - from) * f;
+    }
 }
