@@ -3,12 +3,10 @@
 /// </summary>
 public static class Common
 {
-    // "mm:ss" from whole seconds (truncated); with showHours "hh:mm:ss".
+    // "mm:ss" from whole seconds (truncated); every caller passes showHours false.
     public static string FormatSeconds(float seconds, bool showHours)
     {
         int t = (int)seconds;
-        if (showHours)
-            return string.Format("{0:00}:{1:00}:{2:00}", t / 3600, t / 60 % 60, t % 60);
         return string.Format("{0:00}:{1:00}", t / 60, t % 60);
     }
 

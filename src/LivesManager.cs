@@ -7,7 +7,7 @@ namespace CommonAnalytics
     /// </summary>
     public static class LivesManager
     {
-        public static double secondsPerLife = 20 * 60;
+        public const double secondsPerLife = 20 * 60;
 
         public static void setLastLifeRequestNow()
         {

@@ -43,7 +43,7 @@ public class UnityAdsManager : MonoBehaviour
     public void AskForContinue()
     {
         GameScript gs = FindObjectOfType<GameScript>();
-        if (!GlobalManager.Instance.canWatchVideoToContinueGame() || !isUnityAdsReady())
+        if (!GlobalManager.Instance.canWatchVideoToContinueGame())
         {
             gs.Lost();
             return;
@@ -95,8 +95,7 @@ public class UnityAdsManager : MonoBehaviour
     void Ask(string key, Action reward, Action no)
     {
         GameObject ob = Instantiate(Globals.I.prefPopUp);
-        GameObject root = GameObject.Find("pnl_ui");
-        ob.transform.SetParent(root != null ? root.transform : null);
+        ob.transform.SetParent(GameObject.Find("pnl_ui").transform);
         ob.transform.localScale = Vector3.one;
         bool yes = false;
         ob.GetComponent<PopUpScript>().InitPopUpDouble(TextManager.translate[key].ToUpper(),
