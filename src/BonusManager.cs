@@ -39,6 +39,7 @@ public class BonusManager : MonoBehaviour
         DontDestroyOnLoad(gameObject);
     }
 
+    // id: an item's id, or its enumBonusType name in lower case (as the shop's buy button gives it).
     static PlayerPreference Counter(string id)
     {
         switch (id)
@@ -48,7 +49,8 @@ public class BonusManager : MonoBehaviour
             case "hint": return Globals.I.hint_count;
             case "removeslot": return Globals.I.remove_slot_count;
             case "removecolor": return Globals.I.remove_color_count;
-            case "moretime/tries": return Globals.I.moremove_time_count;
+            case "moretime/tries":
+            case "moremovetime": return Globals.I.moremove_time_count;
             case "kidmode": return kidmode;
             default: throw new System.ArgumentException("Unknown item " + id);
         }

@@ -9,9 +9,6 @@ public class ButtonBuyItemShop : MonoBehaviour
 {
     public enum enumBuyType { Coins, RemoveSlot, RemoveColors, Video }
 
-    // BonusManager's item ids, in enumBonusType order.
-    static readonly string[] itemIds = { "kidmode", "hint", "removeslot", "removecolor", "coins", "lives", "moretime/tries" };
-
     public Text label;
 
     enumBuyType buyType;
@@ -48,7 +45,7 @@ public class ButtonBuyItemShop : MonoBehaviour
             return;
         }
         BonusManager.TakeItem("coins", price);
-        BonusManager.GiveItem(itemIds[(int)bonusType], 1);
+        BonusManager.GiveItem(bonusType.ToString().ToLower(), 1);
         SoundEventManager.I.Play(AudioCollection.I.sfx_menu_booster);
     }
 }
