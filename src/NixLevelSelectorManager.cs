@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class NixLevelSelectorManager : MonoBehaviour
 {
-    public static NixLevelSelectorManager Instance { get; private set; }
+    public static NixLevelSelectorManager Instance;
 
     public NixLevelMapOptimizer map;
     public ScrollRect scrollRect;

@@ -101,7 +101,7 @@ public class SoundEventManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Loops the sound, fading in over `fade` seconds; a loop already playing goes on.
+    /// Loops the sound, fading in over fade seconds; a loop already playing goes on.
     /// </summary>
     public void PlayLoop(RefAudioClip clip, float delay = 0, float fade = 0)
     {
