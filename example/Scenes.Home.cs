@@ -359,23 +359,10 @@ public static partial class Scenes
         cs.Plus_Goal = plus.GetComponent<Image>();
         cs.Minus_Goal = minus.GetComponent<Image>();
 
-        cs.TimeYesButton = Setting(panels[5], "TimeOn", () => cs.SetTime(true));
-        cs.TimeNoButton = Setting(panels[5], "TimeOff", () => cs.SetTime(false));
-        cs.TimeStruct = new StructCustom { txt = Stepper(panels[5], "Time", cs.AddTime, 30, out plus, out minus) };
-        cs.TimeStruct.bg = panels[5].AddComponent<Image>();
-        cs.TimeStruct.plusButton = plus;
-        cs.TimeStruct.minusButton = minus;
-        cs.Plus_Time = plus.GetComponent<Image>();
-        cs.Minus_Time = minus.GetComponent<Image>();
-
-        cs.TriesYesButton = Setting(panels[6], "TriesOn", () => cs.SetTries(true));
-        cs.TriesNoButton = Setting(panels[6], "TriesOff", () => cs.SetTries(false));
-        cs.TriesStruct = new StructCustom { txt = Stepper(panels[6], "Tries", cs.AddTries, 1, out plus, out minus) };
-        cs.TriesStruct.bg = panels[6].AddComponent<Image>();
-        cs.TriesStruct.plusButton = plus;
-        cs.TriesStruct.minusButton = minus;
-        cs.Plus_Tries = plus.GetComponent<Image>();
-        cs.Minus_Tries = minus.GetComponent<Image>();
+        cs.TimeStruct = Limit(panels[5], "Time", cs.SetTime, cs.AddTime, 30,
+            out cs.TimeYesButton, out cs.TimeNoButton, out cs.Plus_Time, out cs.Minus_Time);
+        cs.TriesStruct = Limit(panels[6], "Tries", cs.SetTries, cs.AddTries, 1,
+            out cs.TriesYesButton, out cs.TriesNoButton, out cs.Plus_Tries, out cs.Minus_Tries);
 
         cs.TG_KidMode = Tgl(panels[7], "KidMode", false, b => cs.ToggleKidMode());
         cs.TG_ColorDouble = Tgl(panels[7], "Duplicates", false, b => cs.ToggleColorDouble());
@@ -390,6 +377,21 @@ public static partial class Scenes
     {
         var b = Btn(parent, name, onClick, name.ToUpper());
         return new ButtonCustomSettings { bgImage = b.GetComponent<Image>(), txt = b.GetComponentInChildren<Text>(true), toActivate = toActivate };
+    }
+
+    /// <summary>A time or tries limit: its "…On" / "…Off" buttons and its stepper, the panel's image the stepper's background.</summary>
+    static StructCustom Limit(GameObject panel, string name, UnityAction<bool> set, UnityAction<int> add, int step,
+        out ButtonCustomSettings on, out ButtonCustomSettings off, out Image plusImage, out Image minusImage)
+    {
+        on = Setting(panel, name + "On", () => set(true));
+        off = Setting(panel, name + "Off", () => set(false));
+        Button plus, minus;
+        var s = new StructCustom { txt = Stepper(panel, name, add, step, out plus, out minus), bg = panel.AddComponent<Image>() };
+        s.plusButton = plus;
+        s.minusButton = minus;
+        plusImage = plus.GetComponent<Image>();
+        minusImage = minus.GetComponent<Image>();
+        return s;
     }
 
     /// <summary>A value with its "…Minus" and "…Plus" buttons, calling add(-step) / add(step).</summary>
