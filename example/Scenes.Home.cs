@@ -379,19 +379,17 @@ public static partial class Scenes
         return new ButtonCustomSettings { bgImage = b.GetComponent<Image>(), txt = b.GetComponentInChildren<Text>(true), toActivate = toActivate };
     }
 
-    /// <summary>A time or tries limit: its "…On" / "…Off" buttons and its stepper, the panel's image the stepper's background.</summary>
+    /// <summary>The time or tries limit: "…On" / "…Off" buttons and a stepper on the panel's image.</summary>
     static StructCustom Limit(GameObject panel, string name, UnityAction<bool> set, UnityAction<int> add, int step,
         out ButtonCustomSettings on, out ButtonCustomSettings off, out Image plusImage, out Image minusImage)
     {
         on = Setting(panel, name + "On", () => set(true));
         off = Setting(panel, name + "Off", () => set(false));
         Button plus, minus;
-        var s = new StructCustom { txt = Stepper(panel, name, add, step, out plus, out minus), bg = panel.AddComponent<Image>() };
-        s.plusButton = plus;
-        s.minusButton = minus;
+        var txt = Stepper(panel, name, add, step, out plus, out minus);
         plusImage = plus.GetComponent<Image>();
         minusImage = minus.GetComponent<Image>();
-        return s;
+        return new StructCustom { txt = txt, bg = panel.AddComponent<Image>(), plusButton = plus, minusButton = minus };
     }
 
     /// <summary>A value with its "…Minus" and "…Plus" buttons, calling add(-step) / add(step).</summary>
