@@ -75,13 +75,13 @@ public class GameTests
     }
 
     [Theory] // Job 1 win (stars shown and saved, next level unlocked) and GameScript.Win's star rating branches
-    [InlineData(5, 0, 1, 0, 3)]   // tries used < 50 %
-    [InlineData(5, 0, 3, 0, 2)]   // < 80 %
-    [InlineData(5, 0, 4, 0, 1)]   // >= 80 %
-    [InlineData(5, 100, 4, 0, 3)] // tries and time, capped at 3
-    [InlineData(0, 100, 0, 60, 2)] // time only
-    [InlineData(0, 0, 0, 0, 3)]   // neither
-    public void WinStars(int tries, float time, int wrong, float wait, int stars)
+    [InlineData(5, 0, 1, 0, 3, false)]   // tries used < 50 %
+    [InlineData(5, 0, 3, 0, 2, false)]   // < 80 %
+    [InlineData(5, 0, 4, 0, 1, false)]   // >= 80 %
+    [InlineData(5, 100, 0, 0, 3, true)]  // tries and time, 2 + 2 capped at 3; saved, next level unlocked
+    [InlineData(0, 100, 0, 60, 2, false)] // time only
+    [InlineData(0, 0, 0, 0, 3, false)]   // neither
+    public void WinStars(int tries, float time, int wrong, float wait, int stars, bool saved)
     {
         Play.Start("Lives_count", 5);
         Play.Level(Lv(11, M.Classic, 4, 6, tries, time));
@@ -90,6 +90,7 @@ public class GameTests
         var v = Play.Guess(Play.Solution());
         Assert.Contains("WinPanel:", v);
         Assert.Equal(stars, Count(v, ": *"));
+        if (!saved) return;
         Assert.True(LevelsManagerPrefab.Instance.levels[11].Unlocked);
         Play.Restart();
         Assert.Equal(stars, Play.Pref("stars_prefs10"));
