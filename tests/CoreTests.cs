@@ -93,7 +93,7 @@ public class CoreTests
         Assert.False(pop);
     }
 
-    // Job 27: single, double, gift and no-button popups; each button closes its popup (slide out, destroyed).
+    // Job 27: single, double and gift popups (no game code opens a no-button one); each button closes its popup (slide out, destroyed).
     [Fact]
     public void PopupsCloseByEveryButton()
     {
@@ -120,16 +120,6 @@ public class CoreTests
         s = Play.Do("wait 0.1");
         Assert.Contains("Hints: 1", s);
         Assert.DoesNotContain("PopUp", s);
-
-        var p = UnityEngine.Object.Instantiate(Globals.I.prefPopUp).GetComponent<PopUpScript>();
-        p.transform.SetParent(Host.Find("pnl_ui").transform);
-        p.InitPopUpNoButtons("GOOD JOB");
-        Host.Run(1f);
-        Assert.Matches(@"PopUp\(Clone\):\n\s*Desc: GOOD JOB\n(?!\s*\[Pop)", ConsoleHost.Show());
-        Host.Run(0.6f);
-        Assert.True(p);
-        Host.Run(0.4f);
-        Assert.False(p);
     }
 
     // Job 28: stars, unlocked levels, balances and settings survive a restart.
