@@ -11,16 +11,27 @@ public class HomeTests
     static NixLevelButton Button(int n) { return UnityEngine.Object.FindObjectOfType<NixLevelMapOptimizer>().levels.First(b => b.levelIdx == n - 1); }
     static string Text(string name) { return Host.Find(name).GetComponent<UnityEngine.UI.Text>().text; }
 
-    [Fact] // job 12: home panels, Back (quit panel, home), Quit after the click sound, analytics paths
+    [Fact] // job 12: home panels, Back (quit panel, home), ask-for-rate after more than 9 visits (yes rates, never stops it), Quit after the click sound, analytics
     public void HomeNavigation()
     {
-        Play.Start();
+        Assert.DoesNotContain("Ask4Rate:", Play.Start("askHome", 9));
         Assert.Contains("SettingsUI:", Play.Do("tap Settings"));
         Assert.Contains("HomeUI:", Play.Do("tap Back"));
         string s = Play.Do("key escape");
         Assert.Contains("[Quit] QUIT", s);
         Assert.DoesNotContain("HomeUI:", s);
         Assert.Contains("HomeUI:", Play.Do("key escape"));
+        Assert.Equal(10, Play.Pref("askHome"));
+        s = Play.Restart();
+        Assert.Contains("DO YOU LIKE CAT CODEBREAKER? PLEASE RATE IT!", s);
+        Assert.Equal(0, Play.Pref("askHome"));
+        Assert.DoesNotContain("Ask4Rate:", Play.Do("tap RateYes"));
+        PlayerPrefs.SetInt("askHome", 10);
+        Play.Restart();
+        Play.Do("tap Never", "tap RateNo");
+        Assert.Equal(0, Play.Pref("showAsk4Rate"));
+        PlayerPrefs.SetInt("askHome", 10);
+        Assert.DoesNotContain("Ask4Rate:", Play.Restart());
         Assert.Contains("QuitUI:", Play.Do("key escape"));
         Host.Tap("Quit");
         Assert.False(Host.QuitRequested);
@@ -29,26 +40,8 @@ public class HomeTests
         string log = Play.Log.ToString();
         Assert.Contains("track Home/Settings", log);
         Assert.Contains("track Home/Quit", log);
-    }
-
-    [Fact] // job 12: the ask-for-rate prompt after more than 9 home visits; yes rates, never stops it
-    public void AskForRate()
-    {
-        Play.Start("askHome", 9);
-        Assert.DoesNotContain("Ask4Rate:", Play.Do("show"));
-        Assert.Equal(10, Play.Pref("askHome"));
-        string s = Play.Restart();
-        Assert.Contains("DO YOU LIKE CAT CODEBREAKER? PLEASE RATE IT!", s);
-        Assert.Equal(0, Play.Pref("askHome"));
-        Assert.DoesNotContain("Ask4Rate:", Play.Do("tap RateYes"));
-        Assert.Contains("PluginScript.rate", Play.Log.ToString());
-        PlayerPrefs.SetInt("askHome", 10);
-        Play.Restart();
-        Play.Do("tap Never", "tap RateNo");
-        Assert.Equal(0, Play.Pref("showAsk4Rate"));
-        Assert.Contains("Analytics.Ask4RateNo", Play.Log.ToString());
-        PlayerPrefs.SetInt("askHome", 10);
-        Assert.DoesNotContain("Ask4Rate:", Play.Restart());
+        Assert.Contains("PluginScript.rate", log);
+        Assert.Contains("Analytics.Ask4RateNo", log);
     }
 
     [Fact] // job 13: first Play → level 1; mode menu panels; returning from custom/versus games opens them
