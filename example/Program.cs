@@ -33,7 +33,7 @@ public static class ConsoleHost
     }
 
     /// <summary>
-    /// One console line: tap NAME, hold NAME SECONDS, drag NAME NAME, key escape, wait SECONDS, show.
+    /// One console line: tap NAME, hold NAME SECONDS, drag NAME NAME, key escape, key home, wait SECONDS, show.
     /// Then frames run for half a second, and on until a scene load has finished.
     /// </summary>
     public static void Execute(string line)
@@ -48,8 +48,9 @@ public static class ConsoleHost
         else if (cmd == "hold" && w.Length == 3 && num) Host.Hold(w[1], sec);
         else if (cmd == "drag" && w.Length == 3) Host.Drag(w[1], w[2]);
         else if (cmd == "key" && w.Length == 2 && w[1].ToLower() == "escape") Host.Escape();
+        else if (cmd == "key" && w.Length == 2 && w[1].ToLower() == "home") Host.LeaveAndReturn();
         else if (cmd == "wait" && w.Length == 2 && num) Host.Run(sec);
-        else { Console.WriteLine("commands: tap NAME | hold NAME SECONDS | drag NAME NAME | key escape | wait SECONDS | show"); return; }
+        else { Console.WriteLine("commands: tap NAME | hold NAME SECONDS | drag NAME NAME | key escape | key home | wait SECONDS | show"); return; }
         Settle();
     }
 

@@ -109,7 +109,7 @@ public static partial class Scenes
         rate.animPanel = ar;
         rate.AskText = Label(ar, "AskText", TextManager.translate["res_ask4rate"]);
         rate.never = Tgl(ar, "Never", false, b => rate.NeverAgainClicked());
-        Btn(ar, "RateYes", rate.YesClicked).onClick.AddListener(rate.Close);
+        Btn(ar, "RateYes", rate.YesClicked);
         Btn(ar, "RateNo", rate.Close);
 
         // Mode menu

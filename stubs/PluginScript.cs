@@ -1,5 +1,5 @@
 // Stand-in for the native platform bridge plugin (analytics, banner ads, achievements, store links, sharing):
-// each call logs what it would send to the device.
+// each call logs what it would send to the device; rate opens the store page.
 using UnityEngine;
 
 public class PluginScript
@@ -19,6 +19,6 @@ public class PluginScript
     public void showOtherGames() { Send("showOtherGames"); }
     public void showMagmaFacebook() { Send("showMagmaFacebook"); }
     public void share(string text, string subject, string title, string link) { Send("share " + subject + " | " + title + " | " + text + " | " + link); }
-    public void rate() { Send("rate"); }
+    public void rate() { Send("rate"); Application.OpenURL("market://details?id=" + getPName()); }
     public string getPName() { return "com.example.game"; }
 }

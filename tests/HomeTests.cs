@@ -42,13 +42,24 @@ public class HomeTests
         Assert.Equal(0, Play.Pref("askHome"));
         Assert.DoesNotContain("Ask4Rate:", Play.Do("tap RateYes"));
         Assert.Contains("PluginScript.rate", Play.Log.ToString());
-        PlayerPrefs.SetInt("askHome", 10);
-        Play.Restart();
+        Play.Start("askHome", 10);
         Play.Do("tap Never", "tap RateNo");
         Assert.Equal(0, Play.Pref("showAsk4Rate"));
         Assert.Contains("Analytics.Ask4RateNo", Play.Log.ToString());
         PlayerPrefs.SetInt("askHome", 10);
         Assert.DoesNotContain("Ask4Rate:", Play.Restart());
+    }
+
+    [Fact] // jobs 12 and 9: the app leaving and coming back: Yes opens the store, which closes the prompt for good; a game pauses
+    public void LeavingTheApp()
+    {
+        Play.Start("askHome", 10, "level_unlocked", 12);
+        Assert.DoesNotContain("Ask4Rate:", Play.Do("tap RateYes"));
+        Assert.Contains("OpenURL: market://details?id=com.example.game", Play.Log.ToString());
+        PlayerPrefs.SetInt("askHome", 10);
+        Assert.DoesNotContain("Ask4Rate:", Play.Restart());
+        Play.Do("tap Play", "tap Story", "tap " + Lv(11), "tap Launch");
+        Assert.Contains("PausePanel:", Play.Do("key home"));
     }
 
     [Fact] // job 13: first Play → level 1; mode menu panels; returning from custom/versus games opens them

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): Application (scene loads at the end of the frame, Quit, OpenURL
 // logs), Time, Debug (to the console's error stream and Application.logMessageReceived), PlayerPrefs (a JSON
 // file under persistentDataPath), Resources.Load<TextAsset> (the output folder's Resources/), TextAsset,
-// Input.GetKeyDown, KeyCode, Screen.
+// Input.GetKeyDown, KeyCode, Screen. The app leaves for an opened address and comes back at once.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -33,7 +33,7 @@ namespace UnityEngine
             return Engine.pendingOp = new AsyncOperation();
         }
         public static void Quit() { Host.QuitRequested = true; Engine.SendQuit(); }
-        public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
+        public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); Engine.LeaveAndReturn(); }
     }
 
     public static class Time

@@ -108,6 +108,18 @@ namespace UnityEngine
             foreach (var mb in Snapshot()) if (mb.live) Call(mb, Msg.OnApplicationQuit);
         }
 
+        // The app leaves and comes back: OnApplicationPause(true), then (false), to each live behaviour.
+        internal static void LeaveAndReturn()
+        {
+            foreach (bool paused in new[] { true, false })
+                foreach (var mb in Snapshot())
+                {
+                    var m = mb.live ? FindMethod(mb.GetType(), "OnApplicationPause", 1) : null;
+                    try { if (m != null) m.Invoke(mb, new object[] { paused }); }
+                    catch (Exception e) { LogException(e); }
+                }
+        }
+
         // ---- destruction ----
         internal static void Destroy(Object o, float t)
         {

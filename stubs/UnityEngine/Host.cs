@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): Host, the player's side (not Unity's API; only example/ and
 // tests/ call it) — scene builders, frames, prefabs, and input delivered through the EventSystems handlers
-// the way Unity's input module does it (press, release, click, drag, drop; handlers found up the parents).
+// the way Unity's input module does it (press, release, click, drag, drop; handlers found up the parents),
+// the app leaving and coming back.
 using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
@@ -93,6 +94,9 @@ namespace UnityEngine
         }
 
         public static void Escape() { Engine.nextKeys.Add(KeyCode.Escape); }
+
+        // The app leaves and comes back (the phone's home button, a store page or a browser over it).
+        public static void LeaveAndReturn() { Engine.LeaveAndReturn(); }
 
         static GameObject Target(string nameOrPath)
         {
