@@ -338,6 +338,7 @@ public class HomeScript : MonoBehaviour {
 		{
 			SoundEventManager.I.Play (AudioCollection.I.sfx_menu_click, () => {
 				AndroidPlugin.GameServices.signOut();
+				UpdateGPGS();
 			});
             PluginScript.Instance.track("Home/SignOutGPGS");
         }

@@ -270,6 +270,16 @@ public class HomeTests
         Assert.Contains("[Leaderboards]", Play.Do("show"));
     }
 
+    [Fact] // job 21: signing out shows at once on the open panel: SIGN IN, no achievements or leaderboards
+    public void SignOutShowsAtOnce()
+    {
+        Play.Start();
+        string s = Play.Do("tap PlayServices", "tap Connect");
+        Assert.Contains("[Connect] SIGN IN", s);
+        Assert.DoesNotContain("[Achievements]", s);
+        Assert.DoesNotContain("[Leaderboards]", s);
+    }
+
     [Fact] // job 22: links: more games, other games, Facebook, share, app of the day, newsletter, privacy policy
     public void Links()
     {
