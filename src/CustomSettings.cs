@@ -440,10 +440,13 @@ public class CustomSettings : MonoBehaviour
     }
     public void ToggleColorDouble()
     {
-        // Duplicates cannot be turned off while there are fewer colours than slots. withDuplicate
-        // and the saved value stay unchanged.
+        // Duplicates cannot be turned off while there are fewer colours than slots: the toggle goes
+        // back on, and withDuplicate and the saved value stay unchanged.
         if (!TG_ColorDouble.isOn && customLvl.colors.Count < customLvl.slotsQT)
+        {
+            TG_ColorDouble.isOn = true;
             return;
+        }
         customLvl.withDuplicate = TG_ColorDouble.isOn;
         if (VersusScreen)
             Globals.I.versus_withDupl.val = TG_ColorDouble.isOn;

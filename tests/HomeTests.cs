@@ -164,6 +164,14 @@ public class HomeTests
         Assert.Equal(15, Globals.I.coinsCustom);
     }
 
+    [Fact] // job 16: with 3 colours and 4 cats duplicates can't be turned off, and the toggle stays on
+    public void DuplicatesStayOnWithFewColours()
+    {
+        Play.Start("level_unlocked", 12);
+        Assert.Contains("Duplicates: on", Play.Do("tap Play", "tap Custom", "tap Difficulty", "tap Duplicates"));
+        Assert.Equal(1, Play.Pref("custom_withDupl"));
+    }
+
     [Fact] // job 17: versus settings kept in the prefs, launch: player one makes the code
     public void VersusSettings()
     {
