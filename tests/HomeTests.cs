@@ -211,6 +211,19 @@ public class HomeTests
         finally { Advertisement.ready = false; }
     }
 
+    [Fact] // jobs 18 and 20: the free life's offer is worded true with lives left (shop), as with none (a level button)
+    public void LifeOfferText()
+    {
+        Play.Start("level_unlocked", 12, "Lives_count", 3, "LastLifeRequest", Ago(1));
+        Advertisement.ready = true;
+        try
+        {
+            string s = Play.Do("tap Play", "tap Shop", "wait 0.1", "tap BuyLives");
+            Assert.Contains("Desc: WATCH A VIDEO FOR ONE MORE LIFE?", s);
+        }
+        finally { Advertisement.ready = false; }
+    }
+
     [Fact] // job 19: the gift opens every 6 hours: coins, popup, notification, countdown
     public void Gift()
     {
