@@ -586,7 +586,7 @@ public static partial class Scenes
         ask.animPanel = rate;
         ask.toDoClose = new Button.ButtonClickedEvent();
         ask.toDoClose.AddListener(h.ShowWin);
-        Btn(rate, "RateYes", () => { ask.YesClicked(); ask.Close(); ask.CallEnd(); }, TextManager.translate["res_yes"]);
+        Btn(rate, "RateYes", () => { ask.YesClicked(); ask.CallEnd(); }, TextManager.translate["res_yes"]);
         Btn(rate, "RateNo", () => { ask.Close(); ask.CallEnd(); }, TextManager.translate["res_no"]);
 
         // Lost.

@@ -26,10 +26,13 @@ public class HomeTests
         Assert.Contains("DO YOU LIKE CAT CODEBREAKER? PLEASE RATE IT!", s);
         Assert.Equal(0, Play.Pref("askHome"));
         Assert.DoesNotContain("Ask4Rate:", Play.Do("tap RateYes"));
-        PlayerPrefs.SetInt("askHome", 10);
-        Play.Restart();
+        string log = Play.Log.ToString();
+        Assert.Contains("track Home/Settings", log);
+        Assert.Contains("PluginScript.rate", log);
+        Play.Start("askHome", 10);
         Play.Do("tap Never", "tap RateNo");
         Assert.Equal(0, Play.Pref("showAsk4Rate"));
+        Assert.Contains("Analytics.Ask4RateNo", Play.Log.ToString());
         PlayerPrefs.SetInt("askHome", 10);
         Assert.DoesNotContain("Ask4Rate:", Play.Restart());
         Assert.Contains("QuitUI:", Play.Do("key escape"));
@@ -37,11 +40,28 @@ public class HomeTests
         Assert.False(Host.QuitRequested);
         Host.Run(0.3f);
         Assert.True(Host.QuitRequested);
-        string log = Play.Log.ToString();
-        Assert.Contains("track Home/Settings", log);
-        Assert.Contains("track Home/Quit", log);
-        Assert.Contains("PluginScript.rate", log);
-        Assert.Contains("Analytics.Ask4RateNo", log);
+        Assert.Contains("track Home/Quit", Play.Log.ToString());
+    }
+
+    [Fact] // jobs 12 and 9: the app leaving and coming back: Yes opens the store, which closes the prompt for good; a game pauses
+    public void LeavingTheApp()
+    {
+        Play.Start("askHome", 10, "level_unlocked", 12);
+        string s = Play.Do("tap RateYes");
+        Assert.DoesNotContain("Ask4Rate:", s);
+        Assert.Contains("OpenURL: market://details?id=com.example.game", Play.Log.ToString());
+        PlayerPrefs.SetInt("askHome", 10);
+        Assert.DoesNotContain("Ask4Rate:", Play.Restart());
+        Play.Do("tap Play", "tap Story", "tap " + Lv(11), "tap Launch");
+        Assert.Contains("PausePanel:", Play.Do("key home"));
+        PlayerPrefs.SetInt("showAsk4Rate", 1);
+        PlayerPrefs.SetInt("askGame", 5);
+        Play.Do("tap Resume");
+        Assert.Contains("AskForRate:", Play.Guess(Play.Solution()));
+        s = Play.Do("tap RateYes");
+        Assert.Contains("WinPanel:", s);
+        Assert.DoesNotContain("AskForRate:", s);
+        Assert.Equal(0, Play.Pref("showAsk4Rate"));
     }
 
     [Fact] // job 13: first Play → level 1; mode menu panels; returning from custom/versus games opens them
@@ -146,6 +166,14 @@ public class HomeTests
         Assert.Equal(15, Globals.I.coinsCustom);
     }
 
+    [Fact] // job 16: with 3 colours and 4 cats duplicates can't be turned off, and the toggle stays on
+    public void DuplicatesStayOnWithFewColours()
+    {
+        Play.Start("level_unlocked", 12);
+        Assert.Contains("Duplicates: on", Play.Do("tap Play", "tap Custom", "tap Difficulty", "tap Duplicates"));
+        Assert.Equal(1, Play.Pref("custom_withDupl"));
+    }
+
     [Fact] // job 17: versus settings kept in the prefs, launch: player one makes the code
     public void VersusSettings()
     {
@@ -181,6 +209,19 @@ public class HomeTests
             Assert.Contains("Coins: 21", Play.Do("wait 0.1", "tap BuyCoins"));
             Assert.Contains("PopRight", Play.Do("tap BuyLives"));
             Assert.Contains("Lives: 5", Play.Do("tap PopRight"));
+        }
+        finally { Advertisement.ready = false; }
+    }
+
+    [Fact] // jobs 18 and 20: the free life's offer is worded true with lives left (shop), as with none (a level button)
+    public void LifeOfferText()
+    {
+        Play.Start("level_unlocked", 12, "Lives_count", 3, "LastLifeRequest", Ago(1));
+        Advertisement.ready = true;
+        try
+        {
+            string s = Play.Do("tap Play", "tap Shop", "wait 0.1", "tap BuyLives");
+            Assert.Contains("Desc: WATCH A VIDEO FOR ONE MORE LIFE?", s);
         }
         finally { Advertisement.ready = false; }
     }
@@ -250,6 +291,16 @@ public class HomeTests
         Assert.DoesNotContain("SIGN OUT", s);
         Assert.Contains("[Connect] SIGN OUT", Play.Do("tap Connect"));
         Assert.Contains("[Leaderboards]", Play.Do("show"));
+    }
+
+    [Fact] // job 21: signing out shows at once on the open panel: SIGN IN, no achievements or leaderboards
+    public void SignOutShowsAtOnce()
+    {
+        Play.Start();
+        string s = Play.Do("tap PlayServices", "tap Connect");
+        Assert.Contains("[Connect] SIGN IN", s);
+        Assert.DoesNotContain("[Achievements]", s);
+        Assert.DoesNotContain("[Leaderboards]", s);
     }
 
     [Fact] // job 22: links: more games, other games, Facebook, share, app of the day, newsletter, privacy policy
