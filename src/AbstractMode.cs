@@ -306,7 +306,8 @@ public abstract class AbstractMode : MonoBehaviour
             _board.interactable = false;
             found++;
 
-            // turn counts codes already solved, so this is the last code of the goal.
+            // turn counts codes already played, lost ones too, so this is the last code of the goal.
+            // A custom game is won there with the share of the goal found (GetTurnRatio).
             if (turn == goal - 1)
             {
                 coup++;

@@ -92,12 +92,13 @@ public class CatScript : MonoBehaviour
 
     /// <summary>
     /// Pupils are hidden during blinks; re-enabling them here keeps a cat disabled mid-blink from
-    /// coming back without pupils.
+    /// coming back without pupils, and clearing blinking lets it blink again.
     /// </summary>
     public void OnDisable()
     {
         RightPupil.enabled = true;
         LeftPupil.enabled = true;
+        blinking = false;
     }
 
     public void Start()

@@ -25,7 +25,7 @@ public class ColorSlot : MonoBehaviour, IPointerClickHandler
 			{
 				// Only transitions to or from Empty change the board's filled count, so swapping
 				// one color for another keeps it the same; the count is clamped at zero.
-				if(oldColor == Enums.eColor.Empty || _c == Enums.eColor.Empty)
+				if((oldColor == Enums.eColor.Empty) != (_c == Enums.eColor.Empty))
 				{
 					_bs.color_count += (value == Enums.eColor.Empty ? -1 : 1); 
 					if(_bs.color_count < 0)

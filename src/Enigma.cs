@@ -72,9 +72,10 @@ public class Enigma : AbstractMode
             board.Reset();
 
             board.Set(solution.Length, _board.slots);
-            // A row equal to the solution is drawn again.
+            // A row equal to the solution is drawn again, from the full pool.
             do
             {
+                all = new List<Enums.eColor>(Globals.I.level.colors);
                 for (int j = 0; j < toGuess; j++)
                 {
                     randomIndex = Random.Range(0, all.Count);
@@ -123,9 +124,12 @@ public class Enigma : AbstractMode
         bool withDouble = (Globals.I.level.withDuplicate || Globals.I.level.colors.Count < solution.Length);
 
         // With 3 slots, at most 4 rows are generated. The cap also holds for the padding and
-        // currentBoard set later.
+        // currentBoard set later, and gives back the tries of the rows not generated.
         if (solution.Length == 3 && alreadyPlayed > 4)
+        {
+            tries += alreadyPlayed - 4;
             alreadyPlayed = 4;
+        }
 
         while (linesNeeded < alreadyPlayed)
         {

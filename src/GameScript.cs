@@ -293,8 +293,8 @@ public class GameScript : MonoBehaviour
             if (!withDuplicate)
                 _availablColors.RemoveAt(rand);
         }
-        // With empty allowed, the first slot is always Empty.
-        if (withEmpty) colors[0] = Enums.eColor.Empty;
+        // With empty allowed, a code that drew no Empty gets one in a random slot.
+        if (withEmpty && !colors.Contains(Enums.eColor.Empty)) colors[Random.Range(0, toGuess)] = Enums.eColor.Empty;
         // The early tutorial levels overwrite the first three slots with fixed sequences, so these
         // levels must have at least 3 slots.
         if (Globals.I.level.id == 1) //Tutorial
@@ -382,10 +382,10 @@ public class GameScript : MonoBehaviour
 
     public void AskHint()
     {
-        // Toggles the hint: turning it on spends one hint and turning it off refunds one. With no
-        // hints and an ad ready, the ad is offered and the toggle is reverted.
+        // Toggles the hint: turning it on spends one hint and turning it off refunds one. Turning it
+        // on with no hints and an ad ready offers the ad and reverts the toggle.
         hintAsk = !hintAsk;
-        if (BonusManager.GetItemBalance("hint") <= 0 && UnityAdsManager.I.isUnityAdsReady())
+        if (hintAsk && BonusManager.GetItemBalance("hint") <= 0 && UnityAdsManager.I.isUnityAdsReady())
         {
             UnityAdsManager.I.AskForHint();
             hintAsk = false;
@@ -410,8 +410,8 @@ public class GameScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Reveals solution slot i and marks the hint as used. Because hintAsk then stays true, NewGame
-    /// refunds a hint.
+    /// Reveals solution slot i and marks the hint as used. ColorSlot then clears hintAsk, so NewGame
+    /// refunds only a hint that was never used.
     /// </summary>
     public Enums.eColor ColorAt(int i)
     {
@@ -484,10 +484,15 @@ public class GameScript : MonoBehaviour
         {
             if (!win)
             {
-                // Reset first so Pause(true) always applies and logs the pause when the app goes
-                // to background.
-                pause = false;
+                // Pause(true) only closes an open popup; the pause then applies here all the same,
+                // so the game is paused whenever the app goes to background.
                 Pause(true);
+                if (!pause)
+                {
+                    pause = true;
+                    UIHandler.Pause(pause);
+                    TrackPause(Globals.I.level);
+                }
             }
         }
     }

@@ -95,7 +95,7 @@ public class Level : LevelIdentifier
         Set(wtries, t, wtime, d, g, tr);
     }
 
-    public void SetMemoryBoss(int t, float d, int v, int g, int tr, float life)
+    public void SetMemoryBoss(int t, float d, int g, int tr, int v, float life)
     {
         isBoss = true;
         visible = v;

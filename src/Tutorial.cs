@@ -88,7 +88,7 @@ public class Tutorial : MonoBehaviour {
                 desc = desc.Replace("%1s", TextManager.translate["app_name"]);
             pu.InitPopUpSingle(desc.ToUpper(), TextManager.translate["res_next"].ToUpper(), steps[curstep].call.Invoke, false);
 
-            if (Globals.I.level.id == 0 && curstep == 4)
+            if (Globals.I.level.id == 1 && curstep == 4)
                 rt.GetChild(0).localPosition = new Vector3(0f, 167f, -1f);
         }
 

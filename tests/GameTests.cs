@@ -110,6 +110,14 @@ public class GameTests
         Assert.Equal(3, rows.Count);
         Assert.All(rows, m => Assert.NotEqual("4", m.Groups[2].Value));
         Assert.Contains(rows, m => m.Groups[1].Value.Contains("_"));
+        // More colours than cats: a first opening row drawn equal to the code is drawn again from all colours.
+        UnityEngine.Random.seed = 19;
+        l = Lv(11, M.Enigma, 3, 4, 10);
+        l.SetEnigma(true, 10, false, 0, 1, 1, 2, 0);
+        Play.Log.Clear();
+        v = Play.Level(l);
+        Assert.DoesNotContain("Exception", Play.Log.ToString());
+        Assert.Equal(2, Regex.Matches(v, @"Row\(Clone\) \d: \w+ \w+ \w+   red [0-2]").Count);
     }
 
     [Fact] // Job 3: memory level — curtain and stencil for the visible rows, older rows dropped, scrolling from the fifth row
@@ -195,6 +203,16 @@ public class GameTests
         v = Play.Guess(C.Red, C.Red, C.Blue, C.Blue);
         Assert.Contains("Row(Clone) 1: Red Red Blue Blue", v);
         Assert.DoesNotContain("Toast", v);
+        // Without duplicates a code holds one empty slot, not always the first.
+        var codes = new List<C[]>();
+        for (int seed = 1; seed < 6; seed++)
+        {
+            UnityEngine.Random.seed = seed;
+            Play.Level(Lv(11, M.Classic, 4, 6, 10, empty: true));
+            codes.Add(Play.Solution());
+        }
+        Assert.All(codes, c => Assert.Equal(1, c.Count(x => x == C.Empty)));
+        Assert.Contains(codes, c => c[0] != C.Empty);
     }
 
     static Level Custom(int goal, int tries)
@@ -319,6 +337,9 @@ public class GameTests
         Play.Guess(Wrong(0));
         Assert.Contains("=== Home ===", Play.Do("tap Pause", "tap PauseHome"));
         Assert.Equal(3, Lives);
+        Play.Level(Lv(100, M.Classic, 4, 6, 10));
+        Play.Guess(Play.Solution());
+        Assert.Contains("=== Home ===", Play.Do("tap Next"));
     }
 
     [Fact] // Job 10: the tutorial of level 1 — steps, popups, arrow; palette and slots follow the steps
