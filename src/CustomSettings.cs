@@ -191,6 +191,9 @@ public class CustomSettings : MonoBehaviour
                 Globals.I.versus_colors[c - 1] = false;
             else
                 Globals.I.custom_colors[c - 1] = false;
+            // Same rule as AddToGuess: fewer colours than slots force duplicates on.
+            if (customLvl.slotsQT > customLvl.colors.Count && !customLvl.withDuplicate)
+                TG_ColorDouble.isOn = true;
 
             SoundEventManager.I.Play(AudioCollection.I.sfx_menu_click);
         }
@@ -203,7 +206,8 @@ public class CustomSettings : MonoBehaviour
             else
                 Globals.I.custom_colors[c - 1] = true;
 
-            SoundEventManager.I.Play(AudioCollection.I.sfx_ingame_cat[UnityEngine.Random.Range(0, AudioCollection.I.sfx_ingame_cat.Length)]);
+            if (isInitialized)
+                SoundEventManager.I.Play(AudioCollection.I.sfx_ingame_cat[UnityEngine.Random.Range(0, AudioCollection.I.sfx_ingame_cat.Length)]);
         }
         SetCoins();
     }
@@ -322,8 +326,8 @@ public class CustomSettings : MonoBehaviour
     {
         // Turning the limit on in Enigma pulls alreadyPlayed below the limit. For example, tries 3
         // and alreadyPlayed 6 gives alreadyPlayed 2.
-        if (customLvl.mode == Enums.eMode.Enigma && t && customLvl.tries < customLvl.alreadyPlayed - 1)
-            customLvl.alreadyPlayed = customLvl.tries - 1;
+        if (customLvl.mode == Enums.eMode.Enigma && t && customLvl.tries <= customLvl.alreadyPlayed)
+            AddPlayedTries(customLvl.tries - 1 - customLvl.alreadyPlayed);
 
         customLvl.withTries = t;
         if (VersusScreen)
@@ -354,10 +358,10 @@ public class CustomSettings : MonoBehaviour
         if (customLvl.tries + i <= 0 || customLvl.tries + i == 21)
             return;
 
-        // Compares the new limit but assigns from the old one. For example, tries 5 and
-        // alreadyPlayed 8 with i = -1 gives 4 < 7, so alreadyPlayed becomes 4 and tries becomes 4.
-        if (customLvl.mode == Enums.eMode.Enigma && customLvl.tries + i < customLvl.alreadyPlayed - 1)
-            customLvl.alreadyPlayed = customLvl.tries - 1;
+        // Keeps the new limit above alreadyPlayed. For example, tries 5 and alreadyPlayed 4 with
+        // i = -1 gives 4 <= 4, so alreadyPlayed becomes 3 and tries becomes 4.
+        if (customLvl.mode == Enums.eMode.Enigma && customLvl.tries + i <= customLvl.alreadyPlayed)
+            AddPlayedTries(customLvl.tries + i - 1 - customLvl.alreadyPlayed);
 
         customLvl.tries += i;
         if (VersusScreen)
@@ -416,7 +420,7 @@ public class CustomSettings : MonoBehaviour
 
         TimeStruct.txt.text = FormatSeconds(customLvl.time);
         Plus_Time.sprite = customLvl.time == 720 ? btn_max_off : btn_max_on;
-        Minus_Time.sprite = customLvl.time == 0 ? btn_min_off : btn_min_on;
+        Minus_Time.sprite = customLvl.time == 60 ? btn_min_off : btn_min_on;
         PlayMoreLessSound(isInitialized);
         SetCoins();
     }
@@ -506,6 +510,15 @@ public class CustomSettings : MonoBehaviour
         // default of three. SetColor also writes these back to the saved flags.
         if (customLvl.colors.Count < 3)
         {
+            // The saved colours left out go off too.
+            foreach (Enums.eColor c in customLvl.colors)
+            {
+                colorsButton[(int)c - 1].selected = false;
+                if (VersusScreen)
+                    Globals.I.versus_colors[(int)c - 1] = false;
+                else
+                    Globals.I.custom_colors[(int)c - 1] = false;
+            }
             customLvl.colors.Clear();
             SetColor(2);
             SetColor(5);
@@ -526,12 +539,12 @@ public class CustomSettings : MonoBehaviour
         customLvl.goal = VersusScreen ? Globals.I.versus_goal.val : Globals.I.custom_goal.val;
 
         // SetTime and SetTries take their displayed limit straight from the saved values, so they
-        // can run before customLvl.time and customLvl.tries are loaded.
+        // can run before customLvl.time is loaded; SetTries' Enigma rule reads customLvl.tries.
+        customLvl.tries = VersusScreen ? Globals.I.versus_tryLimit.val : Globals.I.custom_tryLimit.val;
         SetTime(VersusScreen ? Globals.I.versus_withTime.val : Globals.I.custom_withTime.val);
         SetTries(VersusScreen ? Globals.I.versus_withTry.val : Globals.I.custom_withTry.val);
 
         customLvl.time = VersusScreen ? Globals.I.versus_timeLimit.val : Globals.I.custom_timeLimit.val;
-        customLvl.tries = VersusScreen ? Globals.I.versus_tryLimit.val : Globals.I.custom_tryLimit.val;
 
         TG_KidMode.isOn = VersusScreen ? Globals.I.versus_kidmode.val : Globals.I.custom_kidmode.val;
         Globals.I.EasyMode = TG_KidMode.isOn;

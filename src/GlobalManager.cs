@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 [ExecuteInEditMode]
@@ -75,7 +76,7 @@ public class GlobalManager
     {
 
         DateTime lastTime = DateTime.Parse(
-                SecurePrefs.GetString("BuyCoinVideoAdsByDay", (DateTime.Now.AddDays(-2)).ToString())
+                SecurePrefs.GetString("BuyCoinVideoAdsByDay", (DateTime.Now.AddDays(-2)).ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture
                 );
         // The window is 23 hours from the last reset, not a calendar day; e.g. a reset at 10:00
         // allows ads until 09:00 the next day.
@@ -89,7 +90,7 @@ public class GlobalManager
             SecurePrefs.SetString("BuyCoinVideoAdsByDayCount", "0");
             // The timestamp is written only on reset, so the window starts at the first check
             // after expiry, not at the first watched ad.
-            SecurePrefs.SetString("BuyCoinVideoAdsByDay", DateTime.Now.ToString());
+            SecurePrefs.SetString("BuyCoinVideoAdsByDay", DateTime.Now.ToString(CultureInfo.InvariantCulture));
         }
 
         return currentBuyCoinVideoAdsByDay;
@@ -119,7 +120,7 @@ public class GlobalManager
     {
 
         DateTime lastTime = DateTime.Parse(
-                SecurePrefs.GetString("BuyLifeVideoAdsByDay", (DateTime.Now.AddDays(-2)).ToString())
+                SecurePrefs.GetString("BuyLifeVideoAdsByDay", (DateTime.Now.AddDays(-2)).ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture
                 );
         if (lastTime.AddHours(23) > DateTime.Now)
         {
@@ -129,7 +130,7 @@ public class GlobalManager
         {
             currentBuyLifeVideoAdsByDay = 0;
             SecurePrefs.SetString("BuyLifeVideoAdsByDayCount", "0");
-            SecurePrefs.SetString("BuyLifeVideoAdsByDay", DateTime.Now.ToString());
+            SecurePrefs.SetString("BuyLifeVideoAdsByDay", DateTime.Now.ToString(CultureInfo.InvariantCulture));
         }
 
         return currentBuyLifeVideoAdsByDay;

@@ -17,7 +17,7 @@ public class NixLevelMapCloud : MonoBehaviour
 
     /// <summary>
     /// Moves the cloud opposite the scroll value; when v.y overshoots 0..1 during elastic bounce
-    /// the offset is scaled by the scroll elasticity.
+    /// the overshoot is scaled by the scroll elasticity.
     /// </summary>
     public void moveMe(Vector2 v)
     {
@@ -28,7 +28,7 @@ public class NixLevelMapCloud : MonoBehaviour
         }
         else if (m > 1)
         {
-            m -= m * NixLevelSelectorManager.Instance.scrollRect.elasticity;
+            m = 1 + (m - 1) * NixLevelSelectorManager.Instance.scrollRect.elasticity;
         }
         rt.localPosition = new Vector3(rt.localPosition.x, rt.sizeDelta.y * -m, rt.localPosition.z);
     }

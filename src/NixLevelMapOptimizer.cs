@@ -191,17 +191,17 @@ public class NixLevelMapOptimizer : MonoBehaviour
         packs = new List<NixLevelPackButton>(this.GetComponentsInChildren<NixLevelPackButton>());
         // Lists are sorted by ascending local y so the scroll passes can walk them bottom to top
         // in one sweep.
-        packs.Sort((NixLevelPackButton a, NixLevelPackButton b) => (int)Mathf.Sign(a.transform.localPosition.y - b.transform.localPosition.y));
+        packs.Sort((NixLevelPackButton a, NixLevelPackButton b) => a.transform.localPosition.y.CompareTo(b.transform.localPosition.y));
 
         levels = new List<NixLevelButton>(this.GetComponentsInChildren<NixLevelButton>());
-        levels.Sort((NixLevelButton a, NixLevelButton b) => (int)Mathf.Sign(a.transform.localPosition.y - b.transform.localPosition.y));
+        levels.Sort((NixLevelButton a, NixLevelButton b) => a.transform.localPosition.y.CompareTo(b.transform.localPosition.y));
 
         mapItems = new List<NixLevelMapItem>(this.GetComponentsInChildren<NixLevelMapItem>());
-        mapItems.Sort((NixLevelMapItem a, NixLevelMapItem b) => (int)Mathf.Sign(a.transform.localPosition.y - b.transform.localPosition.y));
+        mapItems.Sort((NixLevelMapItem a, NixLevelMapItem b) => a.transform.localPosition.y.CompareTo(b.transform.localPosition.y));
 
         miniMapItems = new List<NixLevelMapMiniItem>(this.GetComponentsInChildren<NixLevelMapMiniItem>());
         // Mini items sit inside segments, so their height is the parent's y plus their own.
-        miniMapItems.Sort((NixLevelMapMiniItem a, NixLevelMapMiniItem b) => (int)Mathf.Sign(a.transform.parent.localPosition.y + a.transform.localPosition.y - (b.transform.parent.localPosition.y + b.transform.localPosition.y)));
+        miniMapItems.Sort((NixLevelMapMiniItem a, NixLevelMapMiniItem b) => (a.transform.parent.localPosition.y + a.transform.localPosition.y).CompareTo(b.transform.parent.localPosition.y + b.transform.localPosition.y));
 
         this.scrollRect.onValueChanged.AddListener(new UnityEngine.Events.UnityAction<Vector2>(this.OnScroll));
 

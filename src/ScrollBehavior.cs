@@ -58,7 +58,7 @@ public class ScrollBehavior : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         
         // Values below 1 become 1, so the division is never by zero or a negative count; n = 4
         // starts the move at 0.25.
-        n = Mathf.FloorToInt(Mathf.Max(1e-4f, n));
+        n = Mathf.FloorToInt(Mathf.Max(1, n));
         var d = Mathf.Max(1e-5f, 1f / n); // just to prevent 0 division
         _scroll.verticalNormalizedPosition = d;
         _anim = true;

@@ -523,7 +523,8 @@ public class UIHandler : MonoBehaviour
         {
             foreach (var item in pan.anim)
             {
-                item.delayOut += 2.5f;
+                if (!lastWasBoss)
+                    item.delayOut += 2.5f;
             }
 
         } else
@@ -586,13 +587,13 @@ public class UIHandler : MonoBehaviour
                 switch (Globals.I.level.mode)
                 {
                     case Enums.eMode.Classic:
-                        I.p_icn_level.sprite = I.sp_Classic;
+                        I.w_icn_level.sprite = I.sp_Classic;
                         break;
                     case Enums.eMode.Enigma:
-                        I.p_icn_level.sprite = I.sp_Enigma;
+                        I.w_icn_level.sprite = I.sp_Enigma;
                         break;
                     case Enums.eMode.Memory:
-                        I.p_icn_level.sprite = I.sp_Memory;
+                        I.w_icn_level.sprite = I.sp_Memory;
                         break;
                 }
 
@@ -628,13 +629,13 @@ public class UIHandler : MonoBehaviour
         switch (Globals.I.level.mode)
         {
             case Enums.eMode.Classic:
-                I.p_icn_level.sprite = I.sp_Classic;
+                I.w_icn_level.sprite = I.sp_Classic;
                 break;
             case Enums.eMode.Enigma:
-                I.p_icn_level.sprite = I.sp_Enigma;
+                I.w_icn_level.sprite = I.sp_Enigma;
                 break;
             case Enums.eMode.Memory:
-                I.p_icn_level.sprite = I.sp_Memory;
+                I.w_icn_level.sprite = I.sp_Memory;
                 break;
         }
 
@@ -736,13 +737,13 @@ public class UIHandler : MonoBehaviour
         switch (Globals.I.level.mode)
         {
             case Enums.eMode.Classic:
-                I.p_icn_level.sprite = I.sp_Classic;
+                I.ls_icn_level.sprite = I.sp_Classic;
                 break;
             case Enums.eMode.Enigma:
-                I.p_icn_level.sprite = I.sp_Enigma;
+                I.ls_icn_level.sprite = I.sp_Enigma;
                 break;
             case Enums.eMode.Memory:
-                I.p_icn_level.sprite = I.sp_Memory;
+                I.ls_icn_level.sprite = I.sp_Memory;
                 break;
         }
 

@@ -62,6 +62,8 @@ public class HomeTests
         Assert.Contains("WinPanel:", s);
         Assert.DoesNotContain("AskForRate:", s);
         Assert.Equal(0, Play.Pref("showAsk4Rate"));
+        Play.Level(10);
+        Assert.Contains("PausePanel:", Play.Do("key home")); // a popup open: the game pauses all the same
     }
 
     [Fact] // job 13: first Play → level 1; mode menu panels; returning from custom/versus games opens them
@@ -174,6 +176,20 @@ public class HomeTests
         Assert.Equal(1, Play.Pref("custom_withDupl"));
     }
 
+    [Fact] // job 16: saved played tries kept on opening, the try limit kept above them, a colour removed below the cats turns duplicates on
+    public void CustomRulesHold()
+    {
+        Play.Start("level_unlocked", 12, "custom_mode", 1, "custom_withTry", 1, "custom_enigma_ap", 5, "custom_tryLimit", 8,
+            "custom_colors0", 1, "custom_colors1", 1, "custom_colors2", 1, "custom_colors3", 1);
+        Play.Do("tap Play", "tap Custom", "tap ColorRed");
+        Assert.Equal(1, Play.Pref("custom_withDupl"));
+        Assert.Contains("Duplicates: on", Play.Do("tap Difficulty"));
+        Assert.Contains("PlayedTriesValue: 4", Play.Do("tap PlayedTries", "tap PlayedTriesMinus"));
+        Play.Do("tap TriesLimit", "tap TriesMinus", "tap TriesMinus", "tap TriesMinus");
+        Assert.Contains("TriesValue: 4", Play.Do("tap TriesMinus"));
+        Assert.Equal(3, Play.Pref("custom_enigma_ap"));
+    }
+
     [Fact] // job 17: versus settings kept in the prefs, launch: player one makes the code
     public void VersusSettings()
     {
@@ -211,6 +227,29 @@ public class HomeTests
             Assert.Contains("Lives: 5", Play.Do("tap PopRight"));
         }
         finally { Advertisement.ready = false; }
+    }
+
+    [Fact] // job 18: the free coin's and life's daily counts hold when the phone's language changes
+    public void VideoCountsSurviveALanguageChange()
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        try
+        {
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+            Play.Start("level_unlocked", 12, "Lives_count", 3, "LastLifeRequest", Ago(1));
+            Advertisement.ready = true;
+            Play.Do("tap Play", "tap Shop", "wait 0.1", "tap BuyCoins", "wait 0.1", "tap BuyLives", "tap PopRight");
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
+            Play.Restart();
+            Play.Do("tap Play", "tap Shop", "wait 0.1", "tap BuyCoins", "wait 0.1", "tap BuyLives", "tap PopRight");
+            Assert.Equal("2", PlayerPrefs.GetString("BuyCoinVideoAdsByDayCount"));
+            Assert.Equal("2", PlayerPrefs.GetString("BuyLifeVideoAdsByDayCount"));
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+            Advertisement.ready = false;
+        }
     }
 
     [Fact] // jobs 18 and 20: the free life's offer is worded true with lives left (shop), as with none (a level button)
