@@ -58,11 +58,7 @@ public class Enigma : AbstractMode
         // with colours not yet in that row.
         if (toGuess < Globals.I.level.colors.Count)
         {
-            List<Enums.eColor> all = new List<Enums.eColor>();
-            for (int i = 0; i < Globals.I.level.colors.Count; i++)
-            {
-                all.Add(Globals.I.level.colors[i]);
-            }
+            List<Enums.eColor> all;
 
             GameObject temp = Instantiate(Globals.I.pnlPref);
             temp.transform.SetParent(ScrollBehavior.Content());
@@ -72,7 +68,7 @@ public class Enigma : AbstractMode
             board.Reset();
 
             board.Set(solution.Length, _board.slots);
-            // A row equal to the solution is drawn again, from the full pool.
+            // Each draw, a redraw of a row equal to the solution too, takes from the full pool.
             do
             {
                 all = new List<Enums.eColor>(Globals.I.level.colors);

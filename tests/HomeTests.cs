@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -232,22 +233,23 @@ public class HomeTests
     [Fact] // job 18: the free coin's and life's daily counts hold when the phone's language changes
     public void VideoCountsSurviveALanguageChange()
     {
-        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        var culture = CultureInfo.CurrentCulture;
+        var watchBoth = new[] { "tap Play", "tap Shop", "wait 0.1", "tap BuyCoins", "wait 0.1", "tap BuyLives", "tap PopRight" };
         try
         {
-            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
             Play.Start("level_unlocked", 12, "Lives_count", 3, "LastLifeRequest", Ago(1));
             Advertisement.ready = true;
-            Play.Do("tap Play", "tap Shop", "wait 0.1", "tap BuyCoins", "wait 0.1", "tap BuyLives", "tap PopRight");
-            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
+            Play.Do(watchBoth);
+            CultureInfo.CurrentCulture = new CultureInfo("th-TH");
             Play.Restart();
-            Play.Do("tap Play", "tap Shop", "wait 0.1", "tap BuyCoins", "wait 0.1", "tap BuyLives", "tap PopRight");
+            Play.Do(watchBoth);
             Assert.Equal("2", PlayerPrefs.GetString("BuyCoinVideoAdsByDayCount"));
             Assert.Equal("2", PlayerPrefs.GetString("BuyLifeVideoAdsByDayCount"));
         }
         finally
         {
-            System.Globalization.CultureInfo.CurrentCulture = culture;
+            CultureInfo.CurrentCulture = culture;
             Advertisement.ready = false;
         }
     }
