@@ -14,15 +14,15 @@ public abstract class AbstractMode : MonoBehaviour
 
     protected int toGuess;
     protected int maxtries;
-    private int _t;
+    private int _tries;
     protected float startTime;
-    private float _tm;
+    private float _time;
     protected int goal;
     private int _turn;
     protected int maxTurn;
-    private int _f;
-    private float _bl;
-    private float _maxbl;
+    private int _found;
+    private float _bossLife;
+    private float _maxBossLife;
     protected bool withTimer, withTries, isBoss;
 
     public bool hintApplied = false;
@@ -42,12 +42,12 @@ public abstract class AbstractMode : MonoBehaviour
     {
         get
         {
-            return _t;
+            return _tries;
         }
         set
         {
-            _t = value;
-            UIHandler.SetTries(_t);
+            _tries = value;
+            UIHandler.SetTries(_tries);
         }
     }
 
@@ -55,12 +55,12 @@ public abstract class AbstractMode : MonoBehaviour
     {
         get
         {
-            return _tm;
+            return _time;
         }
         set
         {
-            _tm = value;
-            UIHandler.SetTimer(_tm, startTime);
+            _time = value;
+            UIHandler.SetTimer(_time, startTime);
         }
     }
 
@@ -83,12 +83,12 @@ public abstract class AbstractMode : MonoBehaviour
     {
         get
         {
-            return _f;
+            return _found;
         }
         set
         {
-            _f = value;
-            UIHandler.setToFound(_f, goal);
+            _found = value;
+            UIHandler.setToFound(_found, goal);
         }
     }
 
@@ -96,14 +96,14 @@ public abstract class AbstractMode : MonoBehaviour
     {
         get
         {
-            return _bl;
+            return _bossLife;
         }
         set
         {
-            _bl = value;
+            _bossLife = value;
             // The full-life value is never sent here, because InitBossLife draws it.
-            if (_bl != _maxbl)
-                UIHandler.SetBossLife(_bl);
+            if (_bossLife != _maxBossLife)
+                UIHandler.SetBossLife(_bossLife);
         }
     }
 
@@ -127,8 +127,8 @@ public abstract class AbstractMode : MonoBehaviour
         isBoss = arr.Length == 9;
         if (isBoss)
         {
-            // _maxbl is set before bossLife so that this first assignment skips SetBossLife.
-            _maxbl = (float)(arr[8]);
+            // _maxBossLife is set before bossLife so that this first assignment skips SetBossLife.
+            _maxBossLife = (float)(arr[8]);
             bossLife = (float)(arr[8]);
             UIHandler.InitBossLife(bossLife);
         }
@@ -540,23 +540,23 @@ public abstract class AbstractMode : MonoBehaviour
     protected IEnumerator PlayTicTac()
     {
         float seconds = 1;
-        int pow = 0;
+        int cycles = 0;
         while (true)
         {
             SoundEventManager.I.Play(AudioCollection.I.sfx_ingame_timer_tic);
-            if (pow == 2 && seconds == 1)
+            if (cycles == 2 && seconds == 1)
             {
                 seconds = .5f;
-                pow = 0;
+                cycles = 0;
             }
-            else if (pow == 4 && seconds == .5f)
+            else if (cycles == 4 && seconds == .5f)
             {
                 seconds = .25f;
             }
             yield return new WaitForSeconds(seconds);
             SoundEventManager.I.Play(AudioCollection.I.sfx_ingame_timer_tac);
             yield return new WaitForSeconds(seconds);
-            pow++;
+            cycles++;
         }
     }
 

@@ -138,10 +138,10 @@ public class Enigma : AbstractMode
 
             board.Set(solution.Length, _board.slots);
 
-            List<Enums.eColor> temporary = new List<Enums.eColor>();
+            List<Enums.eColor> colorPool = new List<Enums.eColor>();
             for (int i = 0; i < Globals.I.level.colors.Count; i++)
             {
-                temporary.Add(Globals.I.level.colors[i]);
+                colorPool.Add(Globals.I.level.colors[i]);
             }
 
             // With more than 3 colours or with duplicates allowed, one still-empty slot gets its
@@ -157,18 +157,18 @@ public class Enigma : AbstractMode
 
                 // Without duplicates, the used colour leaves the pool so the row stays distinct.
                 if (!withDouble)
-                    temporary.Remove(solution[randomIndex]);
+                    colorPool.Remove(solution[randomIndex]);
             }
             for (int u = 0; u < solution.Length; u++)
             {
                 if (board.slots[u].color != Enums.eColor.Empty)
                     continue;
 
-                int index = Random.Range(0, withDouble ? Globals.I.level.colors.Count : temporary.Count);
-                board.slots[u].color = withDouble ? Globals.I.level.colors[index] : temporary[index];
+                int index = Random.Range(0, withDouble ? Globals.I.level.colors.Count : colorPool.Count);
+                board.slots[u].color = withDouble ? Globals.I.level.colors[index] : colorPool[index];
 
                 if (!withDouble)
-                    temporary.RemoveAt(index);
+                    colorPool.RemoveAt(index);
             }
 
             //cancel a try if too similar to the correct answer. because you know... kinda useless if it's 100% (or max% possible) similar
@@ -193,9 +193,9 @@ public class Enigma : AbstractMode
         for (int i = 0; i < hidden; i++)
         {
             randomIndex = Random.Range(0, alreadyPlayed);
-            int randomIndex2 = Random.Range(0, solution.Length);
+            int randomSlot = Random.Range(0, solution.Length);
             //Hide one
-            bss[randomIndex].slots[randomIndex2].color = Enums.eColor.Empty;
+            bss[randomIndex].slots[randomSlot].color = Enums.eColor.Empty;
         }
 
         List<Transform> helppanels = new List<Transform>();
@@ -252,14 +252,14 @@ public class Enigma : AbstractMode
         for (int i = 0; i < boardHelp.Length - 1; i++)
         {
             sum = 0;
-            for (int i2 = 0; i2 < toGuess; i2++)
+            for (int slot = 0; slot < toGuess; slot++)
             {
-                if (bs.slots[i2].color == boardHelp[i].slots[i2].color)
+                if (bs.slots[slot].color == boardHelp[i].slots[slot].color)
                     sum++;
                 else
                 {
-                    // Setting i2 to toGuess ends the inner loop at the first mismatch.
-                    i2 = toGuess;
+                    // Setting slot to toGuess ends the inner loop at the first mismatch.
+                    slot = toGuess;
                 }
             }
 

@@ -95,16 +95,16 @@ class Formulas {
         float rand = UnityEngine.Random.Range(0f, 100f);
         // Chance = 171.1·e^(-56.8/token) percent, clamped to [0, 55]; the sin term is always
         // multiplied by 0. Token 56 gives about 62, so 55.
-        float x = Mathf.Min(Mathf.Max(Mathf.Exp(-1 / (token / 56.8f)) * 171.1f + Mathf.Sin(token * 0) * 0 * Mathf.Log(token), 0), 55);
-        return rand < x;
+        float chance = Mathf.Min(Mathf.Max(Mathf.Exp(-1 / (token / 56.8f)) * 171.1f + Mathf.Sin(token * 0) * 0 * Mathf.Log(token), 0), 55);
+        return rand < chance;
     }
 
     public static bool PercentageOfEmpty(int token)
     {
         float rand = UnityEngine.Random.Range(0f, 100f);
         // Same curve: 162.1·e^(-78.4/token), clamped to [0, 50]; token 78 gives about 59, so 50.
-        float x = Mathf.Min(Mathf.Max(Mathf.Exp(-1 / (token / 78.4f)) * 162.1f + Mathf.Sin(token * 0) * 0 * Mathf.Log(token), 0), 50);
-        return rand < x;
+        float chance = Mathf.Min(Mathf.Max(Mathf.Exp(-1 / (token / 78.4f)) * 162.1f + Mathf.Sin(token * 0) * 0 * Mathf.Log(token), 0), 50);
+        return rand < chance;
     }
 
     /// <summary>

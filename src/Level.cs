@@ -145,13 +145,13 @@ public class Level : LevelIdentifier
 
     public string analystring()
     {
-        string _s = string.Empty;
+        string label = string.Empty;
 
-        _s += id.ToString("0000");
-        _s += "_";
-        _s += mode.ToString();
-        _s += "_";
+        label += id.ToString("0000");
+        label += "_";
+        label += mode.ToString();
+        label += "_";
 
-        return _s;
+        return label;
     }
 }

@@ -41,9 +41,9 @@ public class LevelSetter : MonoBehaviour {
 			// Random.Range with ints excludes the top value, so this is 1 to 6. Even values (2, 4,
 			// 6) set the first flag and odd ones set the other, so each gets half the levels and
 			// they are never both set.
-			int tempIsUltimateFormula = Random.Range(1, 7);
+			int limitRoll = Random.Range(1, 7);
 
-			level.SetClassic (tempIsUltimateFormula%2 == 0, tries, (tempIsUltimateFormula%2 != 0), time, goal, turns);
+			level.SetClassic (limitRoll%2 == 0, tries, (limitRoll%2 != 0), time, goal, turns);
 		}
 	}
 
@@ -60,9 +60,9 @@ public class LevelSetter : MonoBehaviour {
 			level.SetEnigmaBoss (tries, time, goal, turns, filledTries, hiddenSlots, 100);
 		}else
 		{
-			int tempIsUltimateFormula = Random.Range(1, 7);
+			int limitRoll = Random.Range(1, 7);
 
-			level.SetEnigma (tempIsUltimateFormula%2 == 0, tries, (tempIsUltimateFormula%2 != 0), time, goal, turns, filledTries, hiddenSlots);
+			level.SetEnigma (limitRoll%2 == 0, tries, (limitRoll%2 != 0), time, goal, turns, filledTries, hiddenSlots);
 		}
 	}
 
@@ -78,9 +78,9 @@ public class LevelSetter : MonoBehaviour {
 			level.SetMemoryBoss (tries, time, goal, turns, visibleHistory, 100);
 		}else
 		{
-			int tempIsUltimateFormula = Random.Range(1, 7);
+			int limitRoll = Random.Range(1, 7);
 
-			level.SetMemory (tempIsUltimateFormula%2 == 0, tries, (tempIsUltimateFormula%2 != 0), time, goal, turns, visibleHistory);
+			level.SetMemory (limitRoll%2 == 0, tries, (limitRoll%2 != 0), time, goal, turns, visibleHistory);
 		}
 	}
 
@@ -90,7 +90,7 @@ public class LevelSetter : MonoBehaviour {
 		System.Collections.Generic.List<Enums.eColor> res = new System.Collections.Generic.List<Enums.eColor> ();
 
 
-		System.Collections.Generic.List<Enums.eColor> base_ = new System.Collections.Generic.List<Enums.eColor> { 
+		System.Collections.Generic.List<Enums.eColor> palette = new System.Collections.Generic.List<Enums.eColor> { 
 			Enums.eColor.Yellow,
 			Enums.eColor.Orange,
 			Enums.eColor.Green,
@@ -105,12 +105,12 @@ public class LevelSetter : MonoBehaviour {
 		// are drawn without repeats by removing each pick. A qt above 8 fails once the list is
 		// empty.
 		for(int i =0; i<qt; i++) 
-			if(qt == base_.Count) {
-				res.Add(base_[i]);
+			if(qt == palette.Count) {
+				res.Add(palette[i]);
 			} else {
-				int randomColor = Random.Range(0, base_.Count);
-				res.Add(base_[randomColor]);
-				base_.RemoveAt(randomColor);	
+				int randomColor = Random.Range(0, palette.Count);
+				res.Add(palette[randomColor]);
+				palette.RemoveAt(randomColor);	
 			}
 		
 		return res;

@@ -13,18 +13,18 @@ public class PlayerUI
     /// Setting turn also recolours the panel: yellow when it is this player's turn, muted
     /// otherwise.
     /// </summary>
-    bool t;
+    bool _turn;
     public bool turn
     {
-        get { return t;}
+        get { return _turn;}
         set
         {
-            t = value;
+            _turn = value;
             
-            bg.color = t ? Color.yellow : new Color(89f/255f,72f/255f,62f/255f);
-            bg_number.color = t ? new Color(29f/255f, 13f/255f, 106f/255f) : new Color(162f/255f, 153f/255f, 144f/255f);
-            player.color = t ? new Color(29f/255f, 13f/255f, 106f/255f) :  new Color(162f/255f, 153f/255f, 144f/255f);
-            score.color = t ? Color.yellow : new Color(89f/255f,72f/255f,62f/255f);
+            bg.color = _turn ? Color.yellow : new Color(89f/255f,72f/255f,62f/255f);
+            bg_number.color = _turn ? new Color(29f/255f, 13f/255f, 106f/255f) : new Color(162f/255f, 153f/255f, 144f/255f);
+            player.color = _turn ? new Color(29f/255f, 13f/255f, 106f/255f) :  new Color(162f/255f, 153f/255f, 144f/255f);
+            score.color = _turn ? Color.yellow : new Color(89f/255f,72f/255f,62f/255f);
         }
     }
 
@@ -55,53 +55,53 @@ public class Versus : AbstractMode
 
     GameScript _gs;
 
-    ePhase _cp;
+    ePhase _currentPhase;
     private ePhase currentPhase
     {
         get
         {
-            return _cp;
+            return _currentPhase;
         }
         set
         {
-            _cp = value;
-            UIboard.SetActive(_cp == ePhase.CodeBreaking);
-            MakingPan.SetActive(_cp == ePhase.CodeMaking);
+            _currentPhase = value;
+            UIboard.SetActive(_currentPhase == ePhase.CodeBreaking);
+            MakingPan.SetActive(_currentPhase == ePhase.CodeMaking);
             // Switching phase also points _board at that phase's board, so GameLoop and
             // SubmitAnswer read the right one.
-            _board = (int)_cp == 0 ? _boardMaking : _boardBreaking;
+            _board = _currentPhase == ePhase.CodeMaking ? _boardMaking : _boardBreaking;
         }
     }
 
-	int _s1;
+	int _score1;
     public int score1 {
-        get { return _s1; }
+        get { return _score1; }
         set
         {
-            _s1 = value;
-            UIHandler.SetP1Score(_s1);
+            _score1 = value;
+            UIHandler.SetP1Score(_score1);
         }
     }
-	int _s2;
+	int _score2;
     public int score2 {
-        get { return _s2; }
+        get { return _score2; }
         set
         {
-            _s2 = value;
-            UIHandler.SetP2Score(_s2);
+            _score2 = value;
+            UIHandler.SetP2Score(_score2);
         }
     }
 
-    int _tn;
+    int _round;
     /// <summary>
     /// Setting the round also refreshes the turn display and resets tries and the timer; round % 2
     /// + 1 is the player shown.
     /// </summary>
     int round {
-        get { return _tn; }
+        get { return _round; }
         set
         {
-            _tn = value;
+            _round = value;
             UIHandler.SetTrunVersus(value % 2 + 1);
             UIHandler.SetTurn(value, false);
             tries = maxtries;
@@ -139,7 +139,7 @@ public class Versus : AbstractMode
     {
         // In the making phase the entered colours overwrite the solution array in place, then
         // breaking starts.
-        if ((int) currentPhase == 0)
+        if (currentPhase == ePhase.CodeMaking)
         {
             BoardScript bs = UIMaking.GetComponentInChildren<BoardScript>();
             for (var i = 0; i < toGuess; i++)
