@@ -10,12 +10,12 @@ public class BoardScript : MonoBehaviour {
     public ColorSlot[] slots;
     public Text[] validationSlots;
 
-    private int _cc;
+    private int _colorCount;
     public int color_count {
-        get { return _cc; }
+        get { return _colorCount; }
         set {
             // Clamped so decrements never go below zero.
-            _cc = value < 0 ? 0 : value;
+            _colorCount = value < 0 ? 0 : value;
         }
     }
     public bool interactable;
@@ -198,17 +198,17 @@ public class BoardScript : MonoBehaviour {
     {
         if(check.Contains(c))
         {
-            int a = 0;
+            int usedCount = 0;
             foreach(Enums.eColor x in check)
             {
-                if (x == c) a++;
+                if (x == c) usedCount++;
             }
-            int b = 0;
+            int solutionCount = 0;
             foreach (Enums.eColor x in sol)
             {
-                if (x == c) b++;
+                if (x == c) solutionCount++;
             }
-            if(a >= b || b == 0)
+            if(usedCount >= solutionCount || solutionCount == 0)
             {
                 check.Add(c);
                 return false;

@@ -8,13 +8,13 @@ using System.Collections;
 /// </summary>
 public class CatScript : MonoBehaviour
 {
-    private Enums.eColor _c;
+    private Enums.eColor _color;
     public Enums.eColor color
     {
-        get { return _c; }
+        get { return _color; }
         // Setting Empty, or any colour not listed, stores the value but leaves the current
         // materials unchanged.
-        set { _c = value;
+        set { _color = value;
         switch (value)
         {
             case Enums.eColor.Red:
@@ -88,7 +88,7 @@ public class CatScript : MonoBehaviour
     private bool blinking;
     private float lp;
 
-    private GameObject ch;
+    private GameObject catHolder;
 
     /// <summary>
     /// Pupils are hidden during blinks; re-enabling them here keeps a cat disabled mid-blink from
@@ -116,9 +116,9 @@ public class CatScript : MonoBehaviour
         StartCoroutine(WaitForRand(0.1f));
     }
 
-    IEnumerator WaitForRand(float x)
+    IEnumerator WaitForRand(float delay)
     {
-        yield return new WaitForSeconds(x);
+        yield return new WaitForSeconds(delay);
         RandomizeBreath();
     }
 
@@ -139,8 +139,8 @@ public class CatScript : MonoBehaviour
      */
     void SetColor(CatPattern p)
     {
-        // ch is first set here, so a cat whose colour was never set never blinks in Update.
-        ch = transform.FindChild("CatHolder").gameObject;
+        // catHolder is first set here, so a cat whose colour was never set never blinks in Update.
+        catHolder = transform.FindChild("CatHolder").gameObject;
         // ToMask picks the stencil variant; indices follow the mats order built in CatColor.
         Body.material = ToMask ? p.WithStencil[1] : p.WithoutStencil[1];
         Head.material = ToMask ? p.WithStencil[0] : p.WithoutStencil[0];
@@ -160,7 +160,7 @@ public class CatScript : MonoBehaviour
     {
         // No blinking while asleep, hidden, or after the game is over; the blinking flag keeps one
         // blink coroutine at a time.
-        if(Sleeping || ch == null || !ch.activeSelf)
+        if(Sleeping || catHolder == null || !catHolder.activeSelf)
         {
             return;
         }
@@ -253,8 +253,8 @@ public class CatScript : MonoBehaviour
     IEnumerator Blink()
     {
         // The current eye materials are kept and reassigned once the blink ends.
-        Material rt = RightEye.material;
-        Material lt = LeftEye.material;
+        Material rightEyeMat = RightEye.material;
+        Material leftEyeMat = LeftEye.material;
 
         RightPupil.enabled = false;
         LeftPupil.enabled = false;
@@ -273,8 +273,8 @@ public class CatScript : MonoBehaviour
         }
         yield return new WaitForSeconds(0.001f);
 
-        RightEye.material = rt;
-        LeftEye.material = lt;
+        RightEye.material = rightEyeMat;
+        LeftEye.material = leftEyeMat;
 
         RightPupil.enabled = true;
         LeftPupil.enabled = true;

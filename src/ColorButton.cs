@@ -5,16 +5,16 @@ using UnityEngine.UI;
 
 public class ColorButton : MonoBehaviour, IPointerClickHandler , IBeginDragHandler , IDragHandler , IEndDragHandler
 {
-	private Enums.eColor _c;
+	private Enums.eColor _color;
 	public Enums.eColor color
 	{ 
-		get { return _c; }
+		get { return _color; }
 		set
 		{
 			if(_img == null)
 				_img = GetComponent<CatScript>();
-			_c = value;
-			_img.color = _c;
+			_color = value;
+			_img.color = _color;
 		}
 	}
 	public CatScript _img;
@@ -25,8 +25,8 @@ public class ColorButton : MonoBehaviour, IPointerClickHandler , IBeginDragHandl
 
 	GameObject _dragged;
 
-	private bool _s;
-	public bool selected { get{ return _s; } set{_s = value; if(highlight != null) highlight.enabled = value; } }
+	private bool _selected;
+	public bool selected { get{ return _selected; } set{_selected = value; if(highlight != null) highlight.enabled = value; } }
 
 	void Start()
 	{
@@ -69,7 +69,7 @@ public class ColorButton : MonoBehaviour, IPointerClickHandler , IBeginDragHandl
 		gs.selectedColor = null;
 		// The dragged ghost is a ColorSlot prefab with no BoardScript parent, so setting its color
 		// never changes any board count.
-		_dragged = (GameObject)Instantiate(gs.draggedPref);
+		_dragged = Instantiate(gs.draggedPref);
 		// Set must run before color so the ghost has its CatScript when the setter writes to it.
 		_dragged.GetComponent<ColorSlot>().Set();
 		_dragged.GetComponent<ColorSlot>().color = this.color;

@@ -5,27 +5,27 @@ using UnityEngine.UI;
 
 public class ColorSlot : MonoBehaviour, IPointerClickHandler
 {
-	private Enums.eColor _c;
+	private Enums.eColor _color;
 	public Enums.eColor color
 	{ 
-		get { return _c; }
+		get { return _color; }
 		set
 		{
-			var oldColor = _c;
-			_c = value;
+			var oldColor = _color;
+			_color = value;
 			if(_img == null)
 				Set();
 			// The cat holder is shown only for a non-empty color, and the base image is fully
 			// transparent then, opaque when empty.
-			transform.FindChild("CatHolder").gameObject.SetActive(_c != Enums.eColor.Empty);
-			_img.GetComponent<Image>().color = new Color(1,1,1,_c == Enums.eColor.Empty ? 1 : 0);
-			_img.color = _c;
+			transform.FindChild("CatHolder").gameObject.SetActive(_color != Enums.eColor.Empty);
+			_img.GetComponent<Image>().color = new Color(1,1,1,_color == Enums.eColor.Empty ? 1 : 0);
+			_img.color = _color;
 
 			if(_bs != null)
 			{
 				// Only transitions to or from Empty change the board's filled count, so swapping
 				// one color for another keeps it the same; the count is clamped at zero.
-				if((oldColor == Enums.eColor.Empty) != (_c == Enums.eColor.Empty))
+				if((oldColor == Enums.eColor.Empty) != (_color == Enums.eColor.Empty))
 				{
 					_bs.color_count += (value == Enums.eColor.Empty ? -1 : 1); 
 					if(_bs.color_count < 0)
@@ -69,7 +69,7 @@ public class ColorSlot : MonoBehaviour, IPointerClickHandler
 		// A size of 3 uses the layout for 4.
 		if(n == 3)
 			n = 4;
-		var wC = _img.transform.FindChild("CatHolder");
+		var catHolder = _img.transform.FindChild("CatHolder");
 		switch(n)
 		{
 		case 4 : 
@@ -78,22 +78,22 @@ public class ColorSlot : MonoBehaviour, IPointerClickHandler
 		case 7:
 				// Scale shrinks by 10 per step, e.g. n=4 gives 67 with the cat raised 33.5; n=7
 				// gives 37.
-				float ff = 107-n*10;
-				wC.localScale = new Vector3(ff, ff, 1);
-				wC.localPosition = new Vector3(0, ff / 2, 1);
+				float scale = 107-n*10;
+				catHolder.localScale = new Vector3(scale, scale, 1);
+				catHolder.localPosition = new Vector3(0, scale / 2, 1);
 				break;
 		case 8 : 
-				wC.localScale = new Vector3(33, 33, 1);
+				catHolder.localScale = new Vector3(33, 33, 1);
 				break;
 		case 9 : 
-				wC.localScale = new Vector3(30, 30, 1);
+				catHolder.localScale = new Vector3(30, 30, 1);
 				break;
 		case 10 : 
-				wC.localScale = new Vector3(27, 27, 1);
+				catHolder.localScale = new Vector3(27, 27, 1);
 				break;
 		}
 		if (divide)
-			wC.localScale = wC.localScale / 2;
+			catHolder.localScale = catHolder.localScale / 2;
 	}
 	public void Set()
 	{

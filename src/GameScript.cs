@@ -39,30 +39,30 @@ public class GameScript : MonoBehaviour
     AbstractMode _mode;
     public static bool Over;
     public static bool MadeMove;
-    bool _w;
+    bool _win;
     /// <summary>
     /// Setting this also sets the static Over flag, so other scripts see the round as finished
     /// whenever win is true.
     /// </summary>
     public bool win
     {
-        get { return _w; }
+        get { return _win; }
         set
         {
-            _w = value;
+            _win = value;
             Over = value;
         }
     }
     public bool pause = false;
     bool tutorial = false;
     Tutorial tutScript;
-    bool h;
+    bool _hintAsk;
     public bool hintAsk
     {
-        get { return h; }
+        get { return _hintAsk; }
         set
         {
-            h = value;
+            _hintAsk = value;
         }
     }
 
@@ -87,7 +87,7 @@ public class GameScript : MonoBehaviour
         TrackNewGame(Globals.I.level);
         // Stamps the life-request time only when lives are at 5 and the game is a story level,
         // neither custom nor Versus.
-        if (BonusManager.GetItemBalance("lives") == 5 && !Globals.I.Custom && Globals.I.level.mode != Enums.eMode.Versus)
+        if (BonusManager.GetItemBalance("lives") == BonusManager.Instance.maxLives && !Globals.I.Custom && Globals.I.level.mode != Enums.eMode.Versus)
             CommonAnalytics.LivesManager.setLastLifeRequestNow();
 
         // A hint that was taken but not used in the previous round is refunded before hintAsk is
@@ -547,16 +547,16 @@ public class GameScript : MonoBehaviour
 
 
         // Level ids are 1-based, while the star and prefab arrays are 0-based.
-        int _levelId = Globals.I.level.id - 1;
-        if (Globals.I.level_unlocked.val < _levelId + 1)
-            Globals.I.level_unlocked.val = _levelId + 1;
+        int _levelIndex = Globals.I.level.id - 1;
+        if (Globals.I.level_unlocked.val < _levelIndex + 1)
+            Globals.I.level_unlocked.val = _levelIndex + 1;
 
         if (LevelsManagerPrefab.Instance != null && !Globals.I.Custom)
         {
             // These are the stars stored before this win; the new count is written to stars_prefs
             // further down.
-            LevelsManagerPrefab.Instance.levels[_levelId].Stars = Globals.I.stars_prefs[_levelId];
-            LevelsManagerPrefab.Instance.levels[_levelId + 1].Unlocked = true;
+            LevelsManagerPrefab.Instance.levels[_levelIndex].Stars = Globals.I.stars_prefs[_levelIndex];
+            LevelsManagerPrefab.Instance.levels[_levelIndex + 1].Unlocked = true;
         }
 
         if (Globals.I.Custom)
@@ -594,7 +594,7 @@ public class GameScript : MonoBehaviour
                     _stars += 1;
             }
 
-            _stars = (int)Mathf.Min(_stars, 3);
+            _stars = Mathf.Min(_stars, 3);
         }
         else if (Globals.I.level.withTime)
         {
@@ -619,7 +619,7 @@ public class GameScript : MonoBehaviour
         if (_mode.tries == 1)
             PluginScript.Instance.submitAchievement(achiev_codeLastTry);
 
-        Globals.I.stars_prefs[_levelId] = _stars;
+        Globals.I.stars_prefs[_levelIndex] = _stars;
 
         // Adds the full star count on every win, including replays.
         Globals.I.stars_count.val += _stars;
@@ -689,9 +689,9 @@ public class GameScript : MonoBehaviour
         }
         else if (Globals.I.mode == Enums.eMode.Versus)
         {
-            Versus _mode = GetComponent<Versus>();
+            Versus _versus = GetComponent<Versus>();
             // A tie is reported as "Draw" instead of a player number.
-            s = "Win/2Players/Player" + (_mode.score1 > _mode.score2 ? "01" : _mode.score2 == _mode.score1 ? "Draw" : "02");
+            s = "Win/2Players/Player" + (_versus.score1 > _versus.score2 ? "01" : _versus.score2 == _versus.score1 ? "Draw" : "02");
         }
         else
         {

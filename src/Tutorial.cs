@@ -97,8 +97,7 @@ public class Tutorial : MonoBehaviour {
         if (Arrow.activeSelf)
 		{
 			// ArrowPos must be set on any step with WithArrow, or this line fails.
-			Vector3 pos = steps[curstep].ArrowPos.transform.position + steps[curstep].ArrowOffset;
-            Arrow.transform.position = pos;
+            Arrow.transform.position = steps[curstep].ArrowPos.transform.position + steps[curstep].ArrowOffset;
             Arrow.transform.localScale = steps[curstep].ArrowScale;
 		}
 
@@ -111,31 +110,31 @@ public class Tutorial : MonoBehaviour {
         Arrow.SetActive(false);
     }
 
-    TweenRotation _t;
-    TweenRotation t
+    TweenRotation _arrowTween;
+    TweenRotation arrowTween
     {
         get
         {
-            if (_t == null)
-                _t = Arrow.GetComponent<TweenRotation>();
-            return _t;
+            if (_arrowTween == null)
+                _arrowTween = Arrow.GetComponent<TweenRotation>();
+            return _arrowTween;
         }
     }
 
-    int s = 0;
+    int callCount = 0;
     /// <summary>
     /// Every fourth call sets the arrow tween delay to 1 second, and the next call sets it back to
     /// 0.
     /// </summary>
     public void ChangeDelay()
     {
-        s += 1;
-        if (s==4)
+        callCount += 1;
+        if (callCount==4)
         {
-            t.delay = 1f;
-            s = 0;
+            arrowTween.delay = 1f;
+            callCount = 0;
         }
-        if (s==1)
-            t.delay = 0f;
+        if (callCount==1)
+            arrowTween.delay = 0f;
     }
 }
