@@ -230,16 +230,16 @@ public class UIHandler : MonoBehaviour
         I.tries.text = t.ToString();
     }
 
-    public static void SetTimer(float t, float mt)
+    public static void SetTimer(float time, float maxTime)
     {
         // A zero maximum would divide by zero, so the clock is left unchanged.
-        if (mt == 0)
+        if (maxTime == 0)
             return;
 
-        // Mathf.Max keeps the hand from turning past zero when t goes negative; the fill amount is
+        // Mathf.Max keeps the hand from turning past zero when time goes negative; the fill amount is
         // not clamped here.
-        I.ClockHand.transform.eulerAngles = new Vector3(0f, 0f, (360 * Mathf.Max(0f, t / mt)));
-        I.FillClock.fillAmount = t / mt;
+        I.ClockHand.transform.eulerAngles = new Vector3(0f, 0f, (360 * Mathf.Max(0f, time / maxTime)));
+        I.FillClock.fillAmount = time / maxTime;
     }
 
     public static void SetTurn(int t, bool reset = false)
@@ -262,9 +262,9 @@ public class UIHandler : MonoBehaviour
         I.tries.text = t.ToString();
     }
 
-    public static void setToFound(int c, int max)
+    public static void setToFound(int found, int max)
     {
-        I.GoalText.text = c.ToString() + "/" + max.ToString();
+        I.GoalText.text = found.ToString() + "/" + max.ToString();
     }
 
     public static void InitBossLife(float v)
@@ -319,11 +319,11 @@ public class UIHandler : MonoBehaviour
 
     public IEnumerator BossHit()
     {
-        float t = 0f;
+        float elapsed = 0f;
         float duration = 0f;
         // Spawns effects at random spots until at least 2.5 s have passed; each wait is 0.3 to 0.6
         // s, so a run has roughly five to nine hits.
-        while (t < 2.5f)
+        while (elapsed < 2.5f)
         {
             Vector3 pos = new Vector3(Random.Range(-140f, 145f), Random.Range(377f, 475f), -140);
             // Picks among the first four hit sounds only, so sfx_ingame_boss_hit needs at least
@@ -332,7 +332,7 @@ public class UIHandler : MonoBehaviour
             HitBossEffect(pos);
             duration = Random.Range(0.3f, 0.6f);
             yield return new WaitForSeconds(duration);
-            t += duration;
+            elapsed += duration;
         }
         // Clearing the handle lets the next SetBossLife call start a fresh hit routine.
         boss_routine = null;
@@ -342,12 +342,12 @@ public class UIHandler : MonoBehaviour
     public void HitBossEffect(Vector2 pos)
     {
         int index = Random.Range(0, hitParticles.Length);
-        GameObject _Part = Instantiate(hitParticles[index]);
-        _Part.transform.SetParent(this.boss_canvas);
-        _Part.transform.localPosition = new Vector3(pos.x, pos.y, -140f);
+        GameObject particle = Instantiate(hitParticles[index]);
+        particle.transform.SetParent(this.boss_canvas);
+        particle.transform.localPosition = new Vector3(pos.x, pos.y, -140f);
         // Moving the particle to first sibling draws it behind the other children of the boss
         // canvas.
-        _Part.transform.SetAsFirstSibling();        
+        particle.transform.SetAsFirstSibling();        
         float size = 0f;
         // Only prefabs 0 and 1 get a random size; any other index keeps size 0.
         switch (index)
@@ -359,7 +359,7 @@ public class UIHandler : MonoBehaviour
                 size = Random.Range(0.3f, 0.5f);
                 break;
         }
-        _Part.GetComponent<ParticleSystem>().startSize = size;
+        particle.GetComponent<ParticleSystem>().startSize = size;
     }
 
     public static void SetTrunVersus(int i)
@@ -643,12 +643,12 @@ public class UIHandler : MonoBehaviour
 
     }
 
-    IEnumerator DelayStar(int i)
+    IEnumerator DelayStar(int starCount)
     {
         yield return new WaitForSeconds(1.25f);
         SoundEventManager.I.Play(AudioCollection.I.sfx_endgame_star1, 0.25f);
         
-        // Uses the stars field, not parameter i; Win sets the field before this runs.
+        // Uses the stars field, not parameter starCount; Win sets the field before this runs.
         if (stars >= 2)
         {
             yield return new WaitForSeconds(0.2f);
@@ -701,13 +701,13 @@ public class UIHandler : MonoBehaviour
         launcher.timeOut = 1.5f;
         launcher.amplRotation = 4;
 
-        var pannel = I.GamePan.GetComponent<Pan>();
-        pannel.anim[1].mode = Pan.Transition.MoveToBottom;
-        pannel.anim[1].lerpOut = I.Linear;
-        pannel.anim[1].timeOut = 1;
+        var pan = I.GamePan.GetComponent<Pan>();
+        pan.anim[1].mode = Pan.Transition.MoveToBottom;
+        pan.anim[1].lerpOut = I.Linear;
+        pan.anim[1].timeOut = 1;
         
         // SetUI drops this extra animation on the next setup; it must stay at index 2.
-        pannel.anim.Add(launcher);
+        pan.anim.Add(launcher);
         
         I.GamePan.SetActive(false);
         I.FeedbackPan.SetActive(false);
@@ -768,13 +768,13 @@ public class UIHandler : MonoBehaviour
         BonusManager.TakeItem("lives", 1);
     }
 
-    public static void DisplayGoodJob(int t, int g)
+    public static void DisplayGoodJob(int turn, int goal)
     {
         SoundEventManager.I.Play(AudioCollection.I.sfx_ingame_validation);        
-        I.StartCoroutine(I.GoodJobRoutine(t, g));
+        I.StartCoroutine(I.GoodJobRoutine(turn, goal));
     }
 
-    public IEnumerator GoodJobRoutine(int t, int g)
+    public IEnumerator GoodJobRoutine(int turn, int goal)
     {
 
 
@@ -783,7 +783,7 @@ public class UIHandler : MonoBehaviour
         // The text is set one short wait after activation, as with the toast and versus result.
         yield return new WaitForSeconds(0.05f);
         
-        gj_text.text = TextManager.translate["res_between_tries"].Replace("%1s", t.ToString()).Replace("%2s", g.ToString()).ToUpper();
+        gj_text.text = TextManager.translate["res_between_tries"].Replace("%1s", turn.ToString()).Replace("%2s", goal.ToString()).ToUpper();
 
         yield return new WaitForSeconds(1f);
 
@@ -791,19 +791,19 @@ public class UIHandler : MonoBehaviour
 
     }
 
-    public static void DisplayBadJob(Enums.eColor[] sol, int t, int g)
+    public static void DisplayBadJob(Enums.eColor[] sol, int turn, int goal)
     {
-        I.StartCoroutine(I.BadJobRoutine(sol, t, g));
+        I.StartCoroutine(I.BadJobRoutine(sol, turn, goal));
     }
 
-    public IEnumerator BadJobRoutine(Enums.eColor[] sol, int t, int g)
+    public IEnumerator BadJobRoutine(Enums.eColor[] sol, int turn, int goal)
     {
 
 
         TurnBadJob.SetActive(true);
         yield return new WaitForSeconds(0.05f);
 
-        bj_text.text = TextManager.translate["res_between_tries"].Replace("%1s", t.ToString()).Replace("%2s", g.ToString()).ToUpper();
+        bj_text.text = TextManager.translate["res_between_tries"].Replace("%1s", turn.ToString()).Replace("%2s", goal.ToString()).ToUpper();
 
         for (int i = 0; i < bj_solution.childCount; i++)
         {
@@ -825,11 +825,11 @@ public class UIHandler : MonoBehaviour
 
     public void ShowShop()
     {
-        string s = "Shop" + Application.loadedLevelName + " /";
+        string track = "Shop" + Application.loadedLevelName + " /";
         if (!Globals.I.Custom && Globals.I.level.mode != Enums.eMode.Versus)
-            s += Globals.I.level.id.ToString("0000");
+            track += Globals.I.level.id.ToString("0000");
 
-        PluginScript.Instance.track(s);
+        PluginScript.Instance.track(track);
         SoundEventManager.I.Play(AudioCollection.I.sfx_menu_click);
         ShopUI.SetActive(true);
     }
@@ -949,21 +949,20 @@ public class UIHandler : MonoBehaviour
 
     public void ShowPopUpTuto()
     {
-        GameObject _toast_message = Instantiate(p_popup_help);
-        _toast_message.transform.SetParent(GameObject.Find("pnl_ui").transform);
-        _toast_message.transform.localScale = Vector3.one;
+        GameObject popup = Instantiate(p_popup_help);
+        popup.transform.SetParent(GameObject.Find("pnl_ui").transform);
+        popup.transform.localScale = Vector3.one;
 
 
-        RectTransform _rect_toast_message = _toast_message.GetComponent<RectTransform>();
-        _rect_toast_message.anchorMin = Vector2.zero;
-        _rect_toast_message.anchorMax = Vector2.one;
-        _rect_toast_message.offsetMin = new Vector2(-10, -10);
+        RectTransform popupRect = popup.GetComponent<RectTransform>();
+        popupRect.anchorMin = Vector2.zero;
+        popupRect.anchorMax = Vector2.one;
+        popupRect.offsetMin = new Vector2(-10, -10);
         // Stretches the popup to fill its parent, extending 10 units past each side and 60 units
         // above the top.
-        _rect_toast_message.offsetMax = new Vector2(10, 60);
-        PopUpScript ps = _toast_message.GetComponent<PopUpScript>();
-        UnityEngine.Events.UnityAction callback = ps.Close;
-        ps.InitPopUpSingle(string.Empty, TextManager.translate["res_next"].ToUpper(), callback, false);
+        popupRect.offsetMax = new Vector2(10, 60);
+        PopUpScript ps = popup.GetComponent<PopUpScript>();
+        ps.InitPopUpSingle(string.Empty, TextManager.translate["res_next"].ToUpper(), ps.Close, false);
 
         PluginScript.Instance.track("Pause/Tuto");
     }
