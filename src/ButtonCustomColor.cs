@@ -7,19 +7,19 @@ public class ButtonCustomColor
     public Image bg;
     public GameObject check;
 
-    private bool _s;
+    private bool _selected;
     public bool selected
     {
         get
         {
-            return _s;
+            return _selected;
         }
         set
         {
             // Both bg and check need TweenColor and TweenScale components, or GetComponent returns
             // null and the call throws.
-            _s = value;
-            if (_s)
+            _selected = value;
+            if (_selected)
             {
                 bg.GetComponent<TweenColor>().PlayForward();
             }
@@ -28,7 +28,7 @@ public class ButtonCustomColor
                 bg.GetComponent<TweenColor>().PlayReverse();
             }
 
-            check.SetActive(_s);
+            check.SetActive(_selected);
             // Only the appearing check mark is scaled in; hiding it is instant.
             if (check.activeSelf)
             {

@@ -113,19 +113,19 @@ public class CustomSettings : MonoBehaviour
         SetCoins();
         PlayClickSound(isInitialized);
     }
-    IEnumerator Replace(ButtonCustomSettings p)
+    IEnumerator Replace(ButtonCustomSettings oldButton)
     {
         yield return new WaitForSeconds(0.35f);
         ButtonBar.SetActive(true);
-        p.SetOff(btn_off);
+        oldButton.SetOff(btn_off);
         currModeButton.SetOn(btn_on);
     }
 
     //OPTIONS
-    public void SelectButton(int b)
+    public void SelectButton(int index)
     {
         currSettingButton.SetOff(btn_off);
-        switch (b)
+        switch (index)
         {
             case 0:
                 currSettingButton = Btn_Colors;
@@ -322,18 +322,18 @@ public class CustomSettings : MonoBehaviour
     public StructCustom TriesStruct;
     public ButtonCustomSettings TriesYesButton;
     public ButtonCustomSettings TriesNoButton;
-    public void SetTries(bool t)
+    public void SetTries(bool withTries)
     {
         // Turning the limit on in Enigma pulls alreadyPlayed below the limit. For example, tries 3
         // and alreadyPlayed 6 gives alreadyPlayed 2.
-        if (customLvl.mode == Enums.eMode.Enigma && t && customLvl.tries <= customLvl.alreadyPlayed)
+        if (customLvl.mode == Enums.eMode.Enigma && withTries && customLvl.tries <= customLvl.alreadyPlayed)
             AddPlayedTries(customLvl.tries - 1 - customLvl.alreadyPlayed);
 
-        customLvl.withTries = t;
+        customLvl.withTries = withTries;
         if (VersusScreen)
-            Globals.I.versus_withTry.val = t;
+            Globals.I.versus_withTry.val = withTries;
         else
-            Globals.I.custom_withTry.val = t;
+            Globals.I.custom_withTry.val = withTries;
         if (customLvl.withTries)
         {
             TriesYesButton.SetOn(btn_on);
@@ -379,13 +379,13 @@ public class CustomSettings : MonoBehaviour
     public StructCustom TimeStruct;
     public ButtonCustomSettings TimeYesButton;
     public ButtonCustomSettings TimeNoButton;
-    public void SetTime(bool t)
+    public void SetTime(bool withTime)
     {
-        customLvl.withTime = t;
+        customLvl.withTime = withTime;
         if (VersusScreen)
-            Globals.I.versus_withTime.val = t;
+            Globals.I.versus_withTime.val = withTime;
         else
-            Globals.I.custom_withTime.val = t;
+            Globals.I.custom_withTime.val = withTime;
 
         if (customLvl.withTime)
         {
@@ -520,9 +520,9 @@ public class CustomSettings : MonoBehaviour
                     Globals.I.custom_colors[(int)c - 1] = false;
             }
             customLvl.colors.Clear();
-            SetColor(2);
-            SetColor(5);
-            SetColor(7);
+            SetColor((int)Enums.eColor.Blue);
+            SetColor((int)Enums.eColor.Orange);
+            SetColor((int)Enums.eColor.Green);
         }
 
 
@@ -619,12 +619,11 @@ public class CustomSettings : MonoBehaviour
             // goal of 3 is 60 s, giving floor((120 - 60) / 30) = 2 coins plus 1 for the timer. At
             // 120 s or more per point only the base coin counts. The division relies on goal
             // staying at 1 or above, as AddGoal enforces.
-            float totaltime = customLvl.time / (float)customLvl.goal;
+            float timePerGoal = customLvl.time / (float)customLvl.goal;
             //TIME
-            if (totaltime <= 120)
+            if (timePerGoal <= 120)
             {
-                int mod = Mathf.FloorToInt((120f - totaltime) / 30f);
-                coinsValue += mod;
+                coinsValue += Mathf.FloorToInt((120f - timePerGoal) / 30f);
             }
         }
         // Duplicates and empty slots add two coins each. For example, Classic with 4 slots, 5
@@ -671,9 +670,9 @@ public class CustomSettings : MonoBehaviour
     {
         // Works in hundredths and truncates. For example, 125.5 gives 12550, so minutes = 2 and
         // seconds = 550 / 100 = 5, shown as "02:05".
-        int t = (int)(elapsed * 100.0f);
-        int minutes = t / (60 * 100);
-        int seconds = (t % (60 * 100)) / 100;
+        int hundredths = (int)(elapsed * 100.0f);
+        int minutes = hundredths / (60 * 100);
+        int seconds = (hundredths % (60 * 100)) / 100;
 
         return String.Format("{0:00}:{1:00}", minutes, seconds);
     }

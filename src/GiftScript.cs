@@ -9,25 +9,25 @@ public class GiftScript : MonoBehaviour,IPointerClickHandler{
 	public Sprite coin;
 	private Button _btn;
 	private bool _available;
-	private System.DateTime _p;
+	private System.DateTime _lastGift;
 	private System.TimeSpan _6h;
 	private int _value;
 
 	private void Start(){
 		_btn = GetComponent<Button>();
 		System.DateTime now = System.DateTime.Now;
-		_p = Globals.I.lastGift.val;
+		_lastGift = Globals.I.lastGift.val;
 
-		System.TimeSpan diff = now - _p;
+		System.TimeSpan diff = now - _lastGift;
 		_6h = new System.TimeSpan(6,0,0);
-		// The first gift is open at once whatever lastGift holds. Resetting _p here only affects
+		// The first gift is open at once whatever lastGift holds. Resetting _lastGift here only affects
 		// the countdown after redeeming, since ReedemGift sets it again.
 		if(diff > _6h || Globals.I.firstGift.val){
 			txtTimer.enabled = false;
 			_btn.interactable = true;
 			_available = true;
 			icn.SetActive(true);
-			_p = System.DateTime.Now;
+			_lastGift = System.DateTime.Now;
 			if(Globals.I.firstGift.val){
 				Globals.I.firstGift.val = false;
 			}
@@ -41,7 +41,7 @@ public class GiftScript : MonoBehaviour,IPointerClickHandler{
 
 	private void Update(){
 		if(_available) return;
-		System.TimeSpan diff = System.DateTime.Now - _p;
+		System.TimeSpan diff = System.DateTime.Now - _lastGift;
 		if(diff >= _6h){
 			txtTimer.enabled = false;
 			_btn.interactable = true;
@@ -51,16 +51,15 @@ public class GiftScript : MonoBehaviour,IPointerClickHandler{
 			// The format uses Hours rather than TotalHours. A clock set back more than a day would
 			// wrap the display while the button stays locked.
 			System.TimeSpan next = _6h - diff;
-			string assembl = string.Format("{0:D2}:{1:D2}:{2:D2}",next.Hours,next.Minutes,next.Seconds);
-			txtTimer.text = assembl;
+			txtTimer.text = string.Format("{0:D2}:{1:D2}:{2:D2}",next.Hours,next.Minutes,next.Seconds);
 		}
 	}
 
 	public void OpenGift(){
 		PluginScript.Instance.track("Home/OpenGift");
 		SoundEventManager.I.Play(AudioCollection.I.sfx_menu_click, 0f);
-		GameObject ob = GameObject.Instantiate(Globals.I.prefPopUp);
-		RectTransform t = ob.GetComponent<RectTransform>();
+		GameObject popUp = GameObject.Instantiate(Globals.I.prefPopUp);
+		RectTransform t = popUp.GetComponent<RectTransform>();
 		// Parenting two levels up is intended to place the popup outside the gift button's own
 		// container.
 		t.parent = transform.parent.parent;
@@ -71,8 +70,8 @@ public class GiftScript : MonoBehaviour,IPointerClickHandler{
 		// The value must be drawn before ReedemGift, which credits _value.
 		RandomizeValue();
 		ReedemGift();
-		string str = "<size=35> +</size>" + _value.ToString();
-		ob.GetComponent<PopUpScript>().InitGiftPopUp(str, coin,TextManager.translate["res_next"].ToUpper(), null);
+		string valueText = "<size=35> +</size>" + _value.ToString();
+		popUp.GetComponent<PopUpScript>().InitGiftPopUp(valueText, coin,TextManager.translate["res_next"].ToUpper(), null);
 		SoundEventManager.I.Play(AudioCollection.I.sfx_menu_gift, 0.85f);
 	}
 
@@ -82,7 +81,7 @@ public class GiftScript : MonoBehaviour,IPointerClickHandler{
 		_available = false;
 		icn.SetActive(false);
 		Globals.I.lastGift.val = System.DateTime.Now;
-		_p = System.DateTime.Now;
+		_lastGift = System.DateTime.Now;
 		BonusManager.GiveItem("coins",_value);
 		LocalNotif.I.addNotif(new NotifParams(Globals.I.lastGift.val.AddHours(6), TextManager.translate["res_notif_new_gift"],"Notif/Gift"));
 		Globals.I.opened_gift.val++;

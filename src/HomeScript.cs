@@ -121,11 +121,11 @@ public class HomeScript : MonoBehaviour {
 		
 		// Home entrance delays are shifted by the quit panel's exit delay minus half a second, so
 		// home waits for quit to leave. Example: delayOut 1.2 adds 0.7 to each delayIn.
-		float keepout = QuitUI.GetComponent<Pan>().anim[0].delayOut;
+		float quitDelayOut = QuitUI.GetComponent<Pan>().anim[0].delayOut;
 		
-		foreach(Pan.Anim fix in p.anim)
+		foreach(Pan.Anim anim in p.anim)
 		{
-			fix.delayIn += keepout-0.5f;
+			anim.delayIn += quitDelayOut-0.5f;
 		}
 		// The last animation entry is dropped every call, so repeated calls keep shrinking the
 		// list and shifting delays.

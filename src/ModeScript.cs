@@ -241,9 +241,9 @@ public class ModeScript : MonoBehaviour
     {
         int hundredths = (int)(elapsed * 100);
 
-        int iSeconds = hundredths / 6000;
-        int iMinutes = hundredths % 6000 / 100;
-        return string.Format("{0:00}:{1:00}", iSeconds, iMinutes);
+        int minutes = hundredths / 6000;
+        int seconds = hundredths % 6000 / 100;
+        return string.Format("{0:00}:{1:00}", minutes, seconds);
     }
 
     private void PlaySound(bool init)
@@ -259,18 +259,18 @@ public class ModeScript : MonoBehaviour
     /// </summary>
     public bool CanSwitch()
     {
-        var canGo = FindObjectOfType<PopUpScript>() != null;
-        var sound = SoundEventManager.I.findcfg(AudioCollection.I.sfx_menu_click).isPlaying || SoundEventManager.I.findcfg(AudioCollection.I.sfx_menu_nextpage).isPlaying;
+        var isPopupActive = FindObjectOfType<PopUpScript>() != null;
+        var isSoundPlaying = SoundEventManager.I.findcfg(AudioCollection.I.sfx_menu_click).isPlaying || SoundEventManager.I.findcfg(AudioCollection.I.sfx_menu_nextpage).isPlaying;
 
-        return !(FindObjectOfType<UI>().inAnim || canGo || sound);
+        return !(FindObjectOfType<UI>().inAnim || isPopupActive || isSoundPlaying);
     }
 
     public void PlayClick()
     {
-        var sound = SoundEventManager.I.findcfg(AudioCollection.I.sfx_menu_click).isPlaying || SoundEventManager.I.findcfg(AudioCollection.I.sfx_menu_nextpage).isPlaying;
+        var isSoundPlaying = SoundEventManager.I.findcfg(AudioCollection.I.sfx_menu_click).isPlaying || SoundEventManager.I.findcfg(AudioCollection.I.sfx_menu_nextpage).isPlaying;
 
         // Prevents overlapping clicks from rapid taps.
-        if (sound) return;
+        if (isSoundPlaying) return;
 
         SoundEventManager.I.Play(AudioCollection.I.sfx_menu_click, 0);        
     }

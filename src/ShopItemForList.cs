@@ -117,10 +117,9 @@ public class ShopItemForList : MonoBehaviour {
     {
         // FindObjectsOfType skips inactive objects; hidden entries refresh through OnEnable when
         // shown.
-        ShopItemForList[] list = FindObjectsOfType<ShopItemForList>();
-        foreach (ShopItemForList t in list)
+        foreach (ShopItemForList item in FindObjectsOfType<ShopItemForList>())
         {
-            t.Refresh();
+            item.Refresh();
         }
     }
 	

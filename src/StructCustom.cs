@@ -9,7 +9,7 @@ public class StructCustom
     public Image bg;
     public Text txt;
 
-    public void SetOff(Sprite mb_off, Sprite pb_off, string t)
+    public void SetOff(Sprite mb_off, Sprite pb_off, string text)
     {
         minusButton.interactable = false;
         // SetOff reads the first Image via GetComponent while SetOn uses GetComponents index zero;
@@ -22,11 +22,11 @@ public class StructCustom
         // Greyed background keeps disabled steppers visually distinct from the dark blue on state.
         bg.color = new Color(163/255.0f, 153/255.0f, 144/255.0f);
   
-        txt.text = t;
+        txt.text = text;
         txt.color = new Color(89/255.0f, 72/255.0f, 62/255.0f);
     }
 
-    public void SetOn(Sprite mb_on, Sprite pb_on, string t)
+    public void SetOn(Sprite mb_on, Sprite pb_on, string text)
     {
         minusButton.interactable = true;
         minusButton.GetComponents<Image>()[0].sprite = mb_on;
@@ -36,7 +36,7 @@ public class StructCustom
 
         bg.color = new Color(29 / 255.0f, 13 / 255.0f, 106 / 255.0f);
 
-        txt.text = t;
+        txt.text = text;
         txt.color = Color.white;
     }
 }
