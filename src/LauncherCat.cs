@@ -7,20 +7,20 @@ public class LauncherCat
     public CanvasGroup cg;
     public Image bg_circle;
     public Enums.eColor color;
-    bool s;
+    bool _selected;
     public bool Selected
     {
         get
         {
-            return s;
+            return _selected;
         }
         // The setter applies visuals: selected is full opacity with circle, unselected is 40%
         // without.
         set
         {
-            s = value;
-            cg.alpha = s ? 1 : .4f;
-            bg_circle.enabled = s;
+            _selected = value;
+            cg.alpha = _selected ? 1 : .4f;
+            bg_circle.enabled = _selected;
         }
     }
 }

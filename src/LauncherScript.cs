@@ -330,9 +330,9 @@ public class LauncherScript : MonoBehaviour
     /// </summary>
     public bool CanSwitch()
     {
-        UI a = GameObject.FindObjectOfType<UI>();
+        UI ui = GameObject.FindObjectOfType<UI>();
         bool popUpActive = GameObject.FindObjectOfType<PopUpScript>()!=null;
         bool isSFXLevelPlaying = SoundEventManager.I.findcfg(AudioCollection.I.sfx_menu_click).isPlaying || SoundEventManager.I.findcfg(AudioCollection.I.sfx_menu_nextpage).isPlaying;
-        return !(a.inAnim || popUpActive || isSFXLevelPlaying);
+        return !(ui.inAnim || popUpActive || isSFXLevelPlaying);
     }
 }

@@ -3,20 +3,20 @@ using UnityEngine.UI;
 
 public class LayoutElementTween : MonoBehaviour {
 
-    LayoutElement l;
+    LayoutElement layoutElement;
     bool started;
 
-    float delta;
+    float progress;
 
 	void Start () {
-        l = GetComponent<LayoutElement>();
+        layoutElement = GetComponent<LayoutElement>();
         started = false;
     }
 	
     public void StartAnim()
     {
         started = true;
-        delta = 0f;
+        progress = 0f;
         transform.GetChild(0).FindChild("img_hint").localScale = Vector3.zero;
         transform.GetChild(0).FindChild("img_hint").GetComponent<TweenScale>().PlayForward();
     }
@@ -25,8 +25,8 @@ public class LayoutElementTween : MonoBehaviour {
         if (!started) return;
         // Doubling deltaTime makes the width grow from 0 to 60 in about half a second, after which
         // the component disables itself.
-        delta += Time.deltaTime * 2;
-        l.preferredWidth = Mathf.Lerp(0, 60, delta);
-        if (delta >= 1) this.enabled = false;
+        progress += Time.deltaTime * 2;
+        layoutElement.preferredWidth = Mathf.Lerp(0, 60, progress);
+        if (progress >= 1) this.enabled = false;
 	}
 }

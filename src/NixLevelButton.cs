@@ -19,7 +19,7 @@ public class NixLevelButton : MonoBehaviour
     public int stars;
 
 
-    public void setLevel(int LevelIdx, bool unlocked, int Stars, Transform p, Transform t)
+    public void setLevel(int LevelIdx, bool unlocked, int Stars, Transform pawRotation, Transform textPosition)
     {
         textButton.text = (LevelIdx + 1).ToString();
         levelIdx = LevelIdx;
@@ -75,7 +75,7 @@ public class NixLevelButton : MonoBehaviour
             if (levelIdx == Globals.I.level_unlocked.val)
             {
                 scaler.SetActive(true);
-                scaler.transform.localPosition = t.localPosition;
+                scaler.transform.localPosition = textPosition.localPosition;
             }
             else
             {
@@ -83,7 +83,7 @@ public class NixLevelButton : MonoBehaviour
             }
         }
         // Runs for locked levels too, so level_count counts every button built.
-        GetComponent<LevelSetter>().SetLevel(LevelIdx + 1, p, t);
+        GetComponent<LevelSetter>().SetLevel(LevelIdx + 1, pawRotation, textPosition);
         LevelSetterManager.I.level_count++;
     }
 
@@ -114,8 +114,7 @@ public class NixLevelButton : MonoBehaviour
             SoundEventManager.I.Play(AudioCollection.I.sfx_menu_click, 0);
             Globals.I.level = LevelSetterManager.I.levels[levelIdx];
             Globals.I.mode = LevelSetterManager.I.levels[levelIdx].mode;
-            GameObject g = FindObjectOfType<HomeScript>().LauncherUI;
-            g.SetActive(true);
+            FindObjectOfType<HomeScript>().LauncherUI.SetActive(true);
         }
     }
 

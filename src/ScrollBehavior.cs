@@ -12,12 +12,12 @@ public class ScrollBehavior : MonoBehaviour, IBeginDragHandler, IEndDragHandler
     private static ScrollRect _scroll;
     public Animator crank;
     public GameObject scrollbar;
-    float _sf, _ef, _factor;
+    float _startValue, _endValue, _factor;
 
     bool _anim, _animC;
     float _pf;
-    Vector2 _sv;
-    Vector2 _ev;
+    Vector2 _startPosition;
+    Vector2 _endPosition;
 
     void Awake()
     {
@@ -62,8 +62,8 @@ public class ScrollBehavior : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         var d = Mathf.Max(1e-5f, 1f / n); // just to prevent 0 division
         _scroll.verticalNormalizedPosition = d;
         _anim = true;
-        _sf = _scroll.verticalNormalizedPosition;
-        _ef = e;
+        _startValue = _scroll.verticalNormalizedPosition;
+        _endValue = e;
         _pf = _scroll.verticalNormalizedPosition;
         _factor = 0;
         crank.enabled = true;
@@ -84,8 +84,8 @@ public class ScrollBehavior : MonoBehaviour, IBeginDragHandler, IEndDragHandler
     {
         _animC = true;
         _scroll.content.anchoredPosition = new Vector2(0, -106f);
-        _sv = new Vector2(0, -106f);
-        _ev = Vector2.zero;
+        _startPosition = new Vector2(0, -106f);
+        _endPosition = Vector2.zero;
         _factor = 0;
         crank.enabled = true;
         
@@ -104,8 +104,8 @@ public class ScrollBehavior : MonoBehaviour, IBeginDragHandler, IEndDragHandler
     {
         _animC = true;
         _scroll.content.anchoredPosition = Vector2.zero;
-        _ev = new Vector2(0, -106f);
-        _sv = Vector2.zero;
+        _endPosition = new Vector2(0, -106f);
+        _startPosition = Vector2.zero;
         _factor = 0;
         crank.enabled = true;
         
@@ -124,7 +124,7 @@ public class ScrollBehavior : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         // the same factor.
         if (_anim)
         {
-            _scroll.verticalNormalizedPosition = Mathf.Lerp(_sf, _ef, _factor);
+            _scroll.verticalNormalizedPosition = Mathf.Lerp(_startValue, _endValue, _factor);
             if (_factor > 1.0f)
             {
                 _anim = false;
@@ -134,7 +134,7 @@ public class ScrollBehavior : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         }
         else if (_animC)
         {
-            _scroll.content.anchoredPosition = Vector2.Lerp(_sv, _ev, _factor);
+            _scroll.content.anchoredPosition = Vector2.Lerp(_startPosition, _endPosition, _factor);
             if (_factor > 1.0f)
             {
                 _animC = false;

@@ -3,15 +3,15 @@ using UnityEngine.UI;
 
 public class TextIncrementAnim : MonoBehaviour
 {
-    Text _t;
-    int _c, _s, _current, _previous;
-    float _d;
+    Text _text;
+    int _end, _start, _current, _previous;
+    float _progress;
     bool started = false;
 
     // Use this for initialization
     void Start()
     {
-        _t = GetComponent<Text>();
+        _text = GetComponent<Text>();
     }
 
     /// <summary>
@@ -19,11 +19,11 @@ public class TextIncrementAnim : MonoBehaviour
     /// </summary>
     public void StartAnim(int start, int count)
     {
-        _s = start;
-        _c = count;
+        _start = start;
+        _end = count;
         _current = 0;
         _previous = 0;
-        _d = 0;
+        _progress = 0;
         started = true;
     }
 
@@ -32,11 +32,11 @@ public class TextIncrementAnim : MonoBehaviour
     {
         if (!started) return;
         // At half speed the lerp reaches the end value after 2 s, and Lerp clamps there. The
-        // update stops once _d passes 2, about 4 s in.
-        _d += Time.deltaTime / 2f;
+        // update stops once _progress passes 2, about 4 s in.
+        _progress += Time.deltaTime / 2f;
         _previous = _current;
-        _current = Mathf.FloorToInt(Mathf.Lerp(_s, _c, _d));
-        _t.text = _current.ToString();
-        if (_d > 2) started = false;
+        _current = Mathf.FloorToInt(Mathf.Lerp(_start, _end, _progress));
+        _text.text = _current.ToString();
+        if (_progress > 2) started = false;
     }
 }
