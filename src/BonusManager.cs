@@ -68,8 +68,8 @@ public class BonusManager : MonoBehaviour
 
     public static void TakeItem(string id, int n)
     {
-        PlayerPreference p = Counter(id);
-        p.val = Mathf.Max(0, p.val - n);
+        PlayerPreference counter = Counter(id);
+        counter.val = Mathf.Max(0, counter.val - n);
     }
 
     public static string GetBonusStringName(enumBonusType type)

@@ -6,8 +6,8 @@ public static class Common
     // "mm:ss" from whole seconds (truncated); every caller passes showHours false.
     public static string FormatSeconds(float seconds, bool showHours)
     {
-        int t = (int)seconds;
-        return string.Format("{0:00}:{1:00}", t / 60, t % 60);
+        int wholeSeconds = (int)seconds;
+        return string.Format("{0:00}:{1:00}", wholeSeconds / 60, wholeSeconds % 60);
     }
 
     public static string int2String0000(int i)

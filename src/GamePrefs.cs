@@ -20,13 +20,13 @@ public class GamePrefs
     /// </summary>
     public void loadLevelsPref()
     {
-        LevelsManagerPrefab m = LevelsManagerPrefab.Instance;
+        LevelsManagerPrefab manager = LevelsManagerPrefab.Instance;
         int unlocked = Globals.I.level_unlocked.val;
-        m.levels.Clear();
-        for (int i = 0; i <= m.levelCount; i++)
-            m.levels.Add(new LevelsManagerPrefab.Info { Stars = Globals.I.stars_prefs[i], Unlocked = i <= unlocked });
-        m.packs.Clear();
-        for (int i = 0; i < m.packCount; i++)
-            m.packs.Add(new LevelsManagerPrefab.Info { Unlocked = i * m.levelCount / m.packCount <= unlocked });
+        manager.levels.Clear();
+        for (int i = 0; i <= manager.levelCount; i++)
+            manager.levels.Add(new LevelsManagerPrefab.Info { Stars = Globals.I.stars_prefs[i], Unlocked = i <= unlocked });
+        manager.packs.Clear();
+        for (int i = 0; i < manager.packCount; i++)
+            manager.packs.Add(new LevelsManagerPrefab.Info { Unlocked = i * manager.levelCount / manager.packCount <= unlocked });
     }
 }

@@ -46,7 +46,7 @@ public class GlobalManager
     int currentBuyLifeVideoAdsByDay = 0;
     public int maxBuyLifeVideoAdsByDay = 3;
 
-    public void SetPause(bool p) { }
+    public void SetPause(bool paused) { }
 
     //Coin Monetisation
     public int coinByWinLevel = 1;

@@ -19,7 +19,7 @@ public class Globals : MonoBehaviour
 
     public bool EasyMode = false;
     public bool Custom = false;
-    public bool LoadToCustom { set { c = value; } get { return c; } }
+    public bool LoadToCustom { set { _loadToCustom = value; } get { return _loadToCustom; } }
     public bool LoadToVersus = false;
     public bool AlreadyAsked = false;
     
@@ -32,7 +32,7 @@ public class Globals : MonoBehaviour
     public int coinsCustom = 0;
     public int coinsGoal;
 
-    private bool c;
+    private bool _loadToCustom;
 
     #region PlayerPrefs
 

@@ -27,12 +27,12 @@ namespace CommonAnalytics
 
             DateTime stamp = Globals.I.LastLifeRequest.val;
             double passed = (DateTime.Now - stamp).TotalSeconds;
-            long n = (long)(passed / secondsPerLife);
-            if (n > 0)
+            long intervals = (long)(passed / secondsPerLife);
+            if (intervals > 0)
             {
-                BonusManager.GiveItem("lives", (int)Math.Min(n, max - lives));
-                Globals.I.LastLifeRequest.val = stamp.AddSeconds(n * secondsPerLife);
-                passed -= n * secondsPerLife;
+                BonusManager.GiveItem("lives", (int)Math.Min(intervals, max - lives));
+                Globals.I.LastLifeRequest.val = stamp.AddSeconds(intervals * secondsPerLife);
+                passed -= intervals * secondsPerLife;
             }
             return Common.FormatSeconds((float)(secondsPerLife - passed), false);
         }

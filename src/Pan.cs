@@ -99,7 +99,7 @@ public class Pan : MonoBehaviour
         }
     }
 
-    IEnumerator Run(Anim a, bool inward, int v)
+    IEnumerator Run(Anim a, bool inward, int runVersion)
     {
         float delay = inward ? a.delayIn : a.delayOut;
         float time = inward ? a.timeIn : a.timeOut;
@@ -109,14 +109,14 @@ public class Pan : MonoBehaviour
             if (a.toDisable != null) a.toDisable.SetActive(true);
             a.Apply(true, curve.Evaluate(0f));
         }
-        for (float d = 0f; d < delay && v == version; d += Time.deltaTime)
+        for (float d = 0f; d < delay && runVersion == version; d += Time.deltaTime)
             yield return null;
-        for (float t = 0f; t < time && v == version; t += Time.deltaTime)
+        for (float t = 0f; t < time && runVersion == version; t += Time.deltaTime)
         {
             a.Apply(inward, curve.Evaluate(t / time));
             yield return null;
         }
-        if (v == version)
+        if (runVersion == version)
         {
             if (inward)
                 a.Rest();

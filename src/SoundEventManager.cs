@@ -67,10 +67,10 @@ public class SoundEventManager : MonoBehaviour
     {
         foreach (Cfg c in cfgs)
             if (c.clip == clip) return c;
-        Cfg n = new Cfg();
-        n.clip = clip;
-        cfgs.Add(n);
-        return n;
+        Cfg added = new Cfg();
+        added.clip = clip;
+        cfgs.Add(added);
+        return added;
     }
 
     public void Play(RefAudioClip clip, float delay = 0)

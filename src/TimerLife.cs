@@ -4,14 +4,14 @@ using CommonAnalytics;
 public class TimerLife : MonoBehaviour
 {
 
-    UnityEngine.UI.Text t;
+    UnityEngine.UI.Text label;
     public GameObject button;
     static TimerLife i;
 
     // Use this for initialization
     void Start()
     {
-        t = GetComponent<UnityEngine.UI.Text>();
+        label = GetComponent<UnityEngine.UI.Text>();
         // The next-life button shows only while lives are below the maximum; Update rechecks this
         // every frame.
         EnableButton(BonusManager.GetItemBalance("lives") < BonusManager.Instance.maxLives);
@@ -20,12 +20,12 @@ public class TimerLife : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        t.text = LivesManager.GetTimerNextLife();
+        label.text = LivesManager.GetTimerNextLife();
         EnableButton(BonusManager.GetItemBalance("lives") < BonusManager.Instance.maxLives);
     }
 
-    public void EnableButton(bool t)
+    public void EnableButton(bool show)
     {
-        button.SetActive(t);
+        button.SetActive(show);
     }
 }

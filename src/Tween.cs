@@ -15,7 +15,7 @@ public abstract class Tween : MonoBehaviour
     public UnityEvent onFinish = new UnityEvent();
 
     bool playing, forward;
-    float wait, t;
+    float wait, progress;
 
     public void PlayForward()
     {
@@ -37,7 +37,7 @@ public abstract class Tween : MonoBehaviour
         forward = fwd;
         playing = true;
         wait = delay;
-        t = 0f;
+        progress = 0f;
     }
 
     void Update()
@@ -48,10 +48,10 @@ public abstract class Tween : MonoBehaviour
             wait -= Time.deltaTime;
             return;
         }
-        t = duration > 0f ? Mathf.Min(1f, t + Time.deltaTime / duration) : 1f;
-        float f = inverseReadingIn ? 1f - curve.Evaluate(1f - t) : curve.Evaluate(t);
+        progress = duration > 0f ? Mathf.Min(1f, progress + Time.deltaTime / duration) : 1f;
+        float f = inverseReadingIn ? 1f - curve.Evaluate(1f - progress) : curve.Evaluate(progress);
         Apply(forward ? f : 1f - f);
-        if (t < 1f) return;
+        if (progress < 1f) return;
         playing = false;
         onFinish.Invoke();
     }

@@ -4,13 +4,13 @@ using AndroidPlugin;
 
 public class UnityAdDisable : MonoBehaviour {
 
-    Button _b;
-    Image _i;
-    Animator _a;
+    Button _button;
+    Image _image;
+    Animator _animator;
 
-    Button b { get { if (_b == null) _b = GetComponent<Button>(); return _b; } set { _b = value; } }
-    Image i { get { if (_i == null) _i = GetComponent<Image>(); return _i; } set { _i = value; } }
-    Animator a { get { if (_a == null) _a = GetComponent<Animator>(); return _a; } set { _a = value; } }
+    Button button { get { if (_button == null) _button = GetComponent<Button>(); return _button; } set { _button = value; } }
+    Image image { get { if (_image == null) _image = GetComponent<Image>(); return _image; } set { _image = value; } }
+    Animator animator { get { if (_animator == null) _animator = GetComponent<Animator>(); return _animator; } set { _animator = value; } }
 
     /// <summary>
     /// While no ad is ready, the button is disabled and its animation stopped, and the image is
@@ -18,8 +18,8 @@ public class UnityAdDisable : MonoBehaviour {
     /// </summary>
     void Update()
     {
-        b.enabled = UnityAdsManager.I.isUnityAdsReady();
-        i.color = new Color(1, 1, 1, (UnityAdsManager.I.isUnityAdsReady() ? 1f : .55f));
-        a.enabled = UnityAdsManager.I.isUnityAdsReady();
+        button.enabled = UnityAdsManager.I.isUnityAdsReady();
+        image.color = new Color(1, 1, 1, (UnityAdsManager.I.isUnityAdsReady() ? 1f : .55f));
+        animator.enabled = UnityAdsManager.I.isUnityAdsReady();
     }
 }

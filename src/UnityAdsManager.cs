@@ -94,14 +94,14 @@ public class UnityAdsManager : MonoBehaviour
 
     void Ask(string key, Action reward, Action no)
     {
-        GameObject ob = Instantiate(Globals.I.prefPopUp);
-        ob.transform.SetParent(GameObject.Find("pnl_ui").transform);
-        ob.transform.localScale = Vector3.one;
+        GameObject popup = Instantiate(Globals.I.prefPopUp);
+        popup.transform.SetParent(GameObject.Find("pnl_ui").transform);
+        popup.transform.localScale = Vector3.one;
         bool yes = false;
-        ob.GetComponent<PopUpScript>().InitPopUpDouble(TextManager.translate[key].ToUpper(),
+        popup.GetComponent<PopUpScript>().InitPopUpDouble(TextManager.translate[key].ToUpper(),
             new string[] { TextManager.translate["res_no"].ToUpper(), TextManager.translate["res_yes"].ToUpper() },
             new UnityAction[] { () => { }, () => { yes = true; } });
-        StartCoroutine(WhenClosed(ob, () =>
+        StartCoroutine(WhenClosed(popup, () =>
         {
             if (yes)
                 ShowVideo(reward, no);
