@@ -42,14 +42,14 @@ public static class ConsoleHost
         string cmd = w.Length > 0 ? w[0].ToLower() : "";
         if (cmd == "show") return;
         float sec = 0;
-        bool num = w.Length > 1 && float.TryParse(w[w.Length - 1], System.Globalization.NumberStyles.Float,
+        bool hasNumber = w.Length > 1 && float.TryParse(w[w.Length - 1], System.Globalization.NumberStyles.Float,
             System.Globalization.CultureInfo.InvariantCulture, out sec);
         if (cmd == "tap" && w.Length == 2) Host.Tap(w[1]);
-        else if (cmd == "hold" && w.Length == 3 && num) Host.Hold(w[1], sec);
+        else if (cmd == "hold" && w.Length == 3 && hasNumber) Host.Hold(w[1], sec);
         else if (cmd == "drag" && w.Length == 3) Host.Drag(w[1], w[2]);
         else if (cmd == "key" && w.Length == 2 && w[1].ToLower() == "escape") Host.Escape();
         else if (cmd == "key" && w.Length == 2 && w[1].ToLower() == "home") Host.LeaveAndReturn();
-        else if (cmd == "wait" && w.Length == 2 && num) Host.Run(sec);
+        else if (cmd == "wait" && w.Length == 2 && hasNumber) Host.Run(sec);
         else { Console.WriteLine("commands: tap NAME | hold NAME SECONDS | drag NAME NAME | key escape | key home | wait SECONDS | show"); return; }
         Settle();
     }

@@ -235,10 +235,10 @@ public static partial class Scenes
             RT(p).anchoredPosition = new Vector2(j % 2 == 0 ? 240 : 400, 60 + j * 115);
             var paw = Go("Paw", p);
             paw.transform.localRotation = Quaternion.Euler(0, 0, j % 2 == 0 ? -20 : 20);
-            var txt = Go("TextPos", p);
-            txt.transform.localPosition = new Vector3(0, 40, 0);
+            var textPos = Go("TextPos", p);
+            textPos.transform.localPosition = new Vector3(0, 40, 0);
             item.levelPoints[j] = p;
-            item.orientation[j] = new LevelMapItemOrientation { pawRotation = paw.transform, textPosition = txt.transform };
+            item.orientation[j] = new LevelMapItemOrientation { pawRotation = paw.transform, textPosition = textPos.transform };
         }
         Add<Image>(bg, "Tree").gameObject.AddComponent<NixLevelMapMiniItem>();
         Host.MarkPrefab(mapBg = bg);
@@ -335,8 +335,7 @@ public static partial class Scenes
         {
             int c = i + 1;
             var cb = Btn(panels[0], "Color" + (Enums.eColor)c, () => cs.SetColor(c));
-            var tc = cb.gameObject.AddComponent<TweenColor>();
-            tc.from = new Color(0.6f, 0.6f, 0.6f);
+            cb.gameObject.AddComponent<TweenColor>().from = new Color(0.6f, 0.6f, 0.6f);
             var check = Label(cb.gameObject, "Check", "on").gameObject;
             check.SetActive(false);
             check.AddComponent<TweenScale>();

@@ -226,8 +226,7 @@ public static partial class Scenes
     static LauncherBonusButton Booster(GameObject parent, string name, string item, UnityAction use)
     {
         var b = new LauncherBonusButton();
-        var btn = Btn(parent, name, use);
-        var go = btn.gameObject;
+        var go = Btn(parent, name, use).gameObject;
         b.Bg = go.GetComponent<Image>();
         b.bg_on = Spr("bg_on"); b.bg_off = Spr("bg_off");
         b.icn = Add<Image>(go, "Icon");

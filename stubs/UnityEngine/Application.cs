@@ -70,7 +70,7 @@ namespace UnityEngine
 
         static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
 
-        static Dictionary<string, object> D
+        static Dictionary<string, object> Data
         {
             get
             {
@@ -84,22 +84,22 @@ namespace UnityEngine
             }
         }
 
-        static void Set(string key, object value) { D[key] = value; dirty = true; }
+        static void Set(string key, object value) { Data[key] = value; dirty = true; }
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
 
-        public static int GetInt(string key, int defaultValue = 0) { object v; return D.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { object v; return D.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
-        public static string GetString(string key, string defaultValue = "") { object v; return D.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
+        public static int GetInt(string key, int defaultValue = 0) { object v; return Data.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
+        public static float GetFloat(string key, float defaultValue = 0f) { object v; return Data.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
+        public static string GetString(string key, string defaultValue = "") { object v; return Data.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 
-        public static bool HasKey(string key) { return D.ContainsKey(key); }
-        public static void DeleteAll() { D.Clear(); dirty = true; }
+        public static bool HasKey(string key) { return Data.ContainsKey(key); }
+        public static void DeleteAll() { Data.Clear(); dirty = true; }
 
         public static void Save()
         {
             var o = new Dictionary<string, string[]>();
-            foreach (var kv in D)
+            foreach (var kv in Data)
                 o[kv.Key] = new[] { kv.Value is int ? "i" : kv.Value is float ? "f" : "s", Convert.ToString(kv.Value, CultureInfo.InvariantCulture) };
             Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllText(FilePath, System.Text.Json.JsonSerializer.Serialize(o));
