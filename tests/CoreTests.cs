@@ -11,7 +11,7 @@ public class CoreTests
 {
     static T Get<T>(string name) where T : Component { return Host.Find(name).GetComponent<T>(); }
 
-    // Job 25: "Loading" with dots, then the target scene, then Home once the target is used up.
+    // "Loading" with dots, then the target scene, then Home once the target is used up.
     [Fact]
     public void LoadingShowsDotsThenTheTargetScene()
     {
@@ -36,7 +36,7 @@ public class CoreTests
         Assert.Equal("Home", Application.loadedLevelName);
     }
 
-    // Job 26: each colour's materials, unmasked (palette) and stencilled (scored row); blinking; the scored row falls asleep.
+    // Each colour's materials, unmasked (palette) and stencilled (scored row); blinking; the scored row falls asleep.
     [Fact]
     public void CatsWearTheirColourBlinkAndFallAsleep()
     {
@@ -93,7 +93,7 @@ public class CoreTests
         Assert.False(pop);
     }
 
-    // Job 27: single, double and gift popups (no game code opens a no-button one); each button closes its popup (slide out, destroyed).
+    // Single, double and gift popups (no game code opens a no-button one); each button closes its popup (slide out, destroyed).
     [Fact]
     public void PopupsCloseByEveryButton()
     {
@@ -122,7 +122,7 @@ public class CoreTests
         Assert.DoesNotContain("PopUp", s);
     }
 
-    // Job 28: stars, unlocked levels, balances and settings survive a restart.
+    // Stars, unlocked levels, balances and settings survive a restart.
     [Fact]
     public void ProgressSurvivesARestart()
     {
@@ -173,7 +173,7 @@ public class CoreTests
             string.Join(",", l.colors), l.withDuplicate, l.withEmpty, l.withTries, l.tries, l.withTime, l.time, l.alreadyPlayed, l.hidden, l.visible, l.bossLife)));
     }
 
-    // Level generation (job 14's map, 15's launcher): the same 100 levels on every run whatever the seed before.
+    // Level generation (for the map and the launcher): the same 100 levels on every run whatever the seed before.
     [Fact]
     public void LevelsRepeatWhateverTheSeed()
     {

@@ -39,7 +39,7 @@ public class GameTests
 
     static int Count(string screen, string what) { return Regex.Matches(screen, Regex.Escape(what)).Count; }
 
-    [Fact] // Job 1: palette taps, slot taps, drag, submit lit on a full row, counts, same/invalid-try toasts, lost screen and a life
+    [Fact] // Palette taps, slot taps, drag, submit lit on a full row, counts, same/invalid-try toasts, lost screen and a life
     public void ClassicLevel()
     {
         Play.Start("Lives_count", 5);
@@ -74,7 +74,7 @@ public class GameTests
         Assert.Equal(4, Lives);
     }
 
-    [Theory] // Job 1 win (stars shown and saved, next level unlocked) and GameScript.Win's star rating branches
+    [Theory] // Classic level win (stars shown and saved, next level unlocked) and GameScript.Win's star rating branches
     [InlineData(5, 0, 1, 0, 3, false)]   // tries used < 50 %
     [InlineData(5, 0, 3, 0, 2, false)]   // < 80 %
     [InlineData(5, 0, 4, 0, 1, false)]   // >= 80 %
@@ -97,7 +97,7 @@ public class GameTests
         Assert.Equal(11, Play.Pref("level_unlocked"));
     }
 
-    [Fact] // Job 2: enigma level — pre-played rows (none the code), hidden slots, tries reduced by them
+    [Fact] // Enigma level — pre-played rows (none the code), hidden slots, tries reduced by them
     public void EnigmaLevel()
     {
         Play.Start();
@@ -120,7 +120,7 @@ public class GameTests
         Assert.Equal(2, Regex.Matches(v, @"Row\(Clone\) \d: \w+ \w+ \w+   red [0-2]").Count);
     }
 
-    [Fact] // Job 3: memory level — curtain and stencil for the visible rows, older rows dropped, scrolling from the fifth row
+    [Fact] // Memory level — curtain and stencil for the visible rows, older rows dropped, scrolling from the fifth row
     public void MemoryLevel()
     {
         Play.Start();
@@ -142,7 +142,7 @@ public class GameTests
         Assert.NotNull(Host.Find("Scrollbar"));
     }
 
-    [Fact] // Job 4: boss level — a share of the life per newly found slot, hit effects, the win panel after 2.5 s
+    [Fact] // Boss level — a share of the life per newly found slot, hit effects, the win panel after 2.5 s
     public void BossLevel()
     {
         Play.Start();
@@ -170,7 +170,7 @@ public class GameTests
 
     static int Clock(string v) { return int.Parse(Regex.Match(v, @"FillClock: (\d+)%").Groups[1].Value); }
 
-    [Fact] // Job 5: timed level — the clock runs down, ticks from 10 s, lost at 0
+    [Fact] // Timed level — the clock runs down, ticks from 10 s, lost at 0
     public void TimedLevel()
     {
         Play.Start("Lives_count", 5);
@@ -226,7 +226,7 @@ public class GameTests
         return l;
     }
 
-    [Fact] // Job 6: a goal of several codes — good job / bad job between codes, turns counted, the coins shown paid on a win
+    [Fact] // A goal of several codes — good job / bad job between codes, turns counted, the coins shown paid on a win
     public void GoalOfSeveralCodes()
     {
         Play.Start("coins_count", 1);
@@ -263,7 +263,7 @@ public class GameTests
         Assert.Equal(5, Lives);
     }
 
-    [Fact] // Job 7: versus — player one makes a code, player two breaks it, roles swap, scores, the winner screen
+    [Fact] // Versus — player one makes a code, player two breaks it, roles swap, scores, the winner screen
     public void VersusGame()
     {
         Play.Start();
@@ -288,7 +288,7 @@ public class GameTests
         Assert.Contains("Score1: 0", v);
     }
 
-    [Fact] // Job 8: hints — a hint spent (given back on a second press), the next tapped slot shows the code's cat, a video for one
+    [Fact] // Hints — a hint spent (given back on a second press), the next tapped slot shows the code's cat, a video for one
     public void Hints()
     {
         Play.Start("hint_count", 1);
@@ -309,7 +309,7 @@ public class GameTests
         finally { Advertisement.ready = false; }
     }
 
-    [Fact] // Job 9: pause, resume, restart and home (a life once a move was made), the back key, next level's launcher and back
+    [Fact] // Pause, resume, restart and home (a life once a move was made), the back key, next level's launcher and back
     public void PauseRestartNextHome()
     {
         Play.Start("Lives_count", 5);
@@ -342,7 +342,7 @@ public class GameTests
         Assert.Contains("=== Home ===", Play.Do("tap Next"));
     }
 
-    [Fact] // Job 10: the tutorial of level 1 — steps, popups, arrow; palette and slots follow the steps
+    [Fact] // The tutorial of level 1 — steps, popups, arrow; palette and slots follow the steps
     public void TutorialLevel1()
     {
         Play.Start();
@@ -368,7 +368,7 @@ public class GameTests
         Assert.Contains("WinPanel:", Play.Do("tap Submit"));
     }
 
-    [Fact] // Job 11: continue after a loss with a video — +5 tries and +30 s; capped per session
+    [Fact] // Continue after a loss with a video — +5 tries and +30 s; capped per session
     public void ContinueWithVideo()
     {
         Play.Start("Lives_count", 5);
@@ -398,7 +398,7 @@ public class GameTests
         }
     }
 
-    [Fact] // Job 11: a continue resumes the same code — spent tries lose (and offer) again, then the code found wins
+    [Fact] // A continue resumes the same code — spent tries lose (and offer) again, then the code found wins
     public void ContinueResumesTheSameCode()
     {
         Play.Start("Lives_count", 5);
@@ -420,7 +420,7 @@ public class GameTests
         finally { Advertisement.ready = false; }
     }
 
-    [Fact] // Job 9: retry opens the lost level's launcher (level 1 too), and its back returns to the panel it came from, however often
+    [Fact] // Retry opens the lost level's launcher (level 1 too), and its back returns to the panel it came from, however often
     public void LauncherBackAndRetry()
     {
         Play.Start("Lives_count", 5);
@@ -440,7 +440,7 @@ public class GameTests
         Assert.Contains("LevelName: LEVEL 1\n", Play.Do("wait 3", "tap Retry"));
     }
 
-    [Fact] // Jobs 9 and 20: a finished game charges no more — Home from the win panel keeps the lives, from the lost panel takes only the loss's life
+    [Fact] // A finished game charges no more — Home from the win panel keeps the lives, from the lost panel takes only the loss's life
     public void HomeAfterTheGameEnds()
     {
         Play.Start("Lives_count", 5);
@@ -454,7 +454,7 @@ public class GameTests
         Assert.Equal(4, Lives);
     }
 
-    [Fact] // Job 9: restart in a custom game after a move takes no life (custom and versus games have none)
+    [Fact] // Restart in a custom game after a move takes no life (custom and versus games have none)
     public void RestartCustomGameKeepsLives()
     {
         Play.Start("Lives_count", 5);
@@ -464,7 +464,7 @@ public class GameTests
         Assert.Equal(5, Lives);
     }
 
-    [Fact] // Job 7: the code maker's row is hidden while the code is broken, and back when the time runs out
+    [Fact] // The code maker's row is hidden while the code is broken, and back when the time runs out
     public void VersusHidesTheCode()
     {
         Play.Start();
@@ -476,7 +476,7 @@ public class GameTests
         Assert.Contains("Code: _ _ _ _", v);
     }
 
-    [Fact] // Job 2: typing again the last pre-played row of level 5 is the same try (rejected pre-played rows are gone at once)
+    [Fact] // Typing again the last pre-played row of level 5 is the same try (rejected pre-played rows are gone at once)
     public void EnigmaLastRowIsTheSameTry()
     {
         Play.Start();
@@ -489,7 +489,7 @@ public class GameTests
         Assert.Contains(tries + "\n", Play.Do("wait 1"));
     }
 
-    [Fact] // Job 10: on a one-step tutorial level the arrow goes with the popup's OK
+    [Fact] // On a one-step tutorial level the arrow goes with the popup's OK
     public void TutorialArrowGoesWithTheStep()
     {
         Play.Start();

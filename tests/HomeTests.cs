@@ -12,7 +12,7 @@ public class HomeTests
     static NixLevelButton Button(int n) { return UnityEngine.Object.FindObjectOfType<NixLevelMapOptimizer>().levels.First(b => b.levelIdx == n - 1); }
     static string Text(string name) { return Host.Find(name).GetComponent<UnityEngine.UI.Text>().text; }
 
-    [Fact] // job 12: home panels, Back (quit panel, home), ask-for-rate after more than 9 visits (yes rates, never stops it), Quit after the click sound, analytics
+    [Fact] // Home panels, Back (quit panel, home), ask-for-rate after more than 9 visits (yes rates, never stops it), Quit after the click sound, analytics
     public void HomeNavigation()
     {
         Assert.DoesNotContain("Ask4Rate:", Play.Start("askHome", 9));
@@ -44,7 +44,7 @@ public class HomeTests
         Assert.Contains("track Home/Quit", Play.Log.ToString());
     }
 
-    [Fact] // jobs 12 and 9: the app leaving and coming back: Yes opens the store, which closes the prompt for good; a game pauses
+    [Fact] // The app leaving and coming back: Yes opens the store, which closes the prompt for good; a game pauses
     public void LeavingTheApp()
     {
         Play.Start("askHome", 10, "level_unlocked", 12);
@@ -67,7 +67,7 @@ public class HomeTests
         Assert.Contains("PausePanel:", Play.Do("key home")); // a popup open: the game pauses all the same
     }
 
-    [Fact] // job 13: first Play → level 1; mode menu panels; returning from custom/versus games opens them
+    [Fact] // First Play → level 1; mode menu panels; returning from custom/versus games opens them
     public void ModeMenu()
     {
         Play.Start();
@@ -94,7 +94,7 @@ public class HomeTests
         Assert.Contains("HomeUI:", Play.Do("key escape", "key escape"));
     }
 
-    [Fact] // job 14: 100 levels and buttons; stars and locks; only buttons near the view active; scroll to the current level
+    [Fact] // 100 levels and buttons; stars and locks; only buttons near the view active; scroll to the current level
     public void LevelMap()
     {
         Play.Start("level_unlocked", 50, "stars_prefs0", 2, "stars_prefs1", 3);
@@ -117,7 +117,7 @@ public class HomeTests
         Assert.DoesNotContain("[" + Lv(50) + "]", s);
     }
 
-    [Fact] // job 15: a level button opens the launcher with its settings; boosters one at a time, charged on launch, none → shop
+    [Fact] // A level button opens the launcher with its settings; boosters one at a time, charged on launch, none → shop
     public void LevelLauncher()
     {
         Play.Start("level_unlocked", 30, "remove_color_count", 1, "moremove_time_count", 1);
@@ -143,7 +143,7 @@ public class HomeTests
         Assert.Equal(0, Play.Pref("remove_color_count"));
     }
 
-    [Fact] // job 16: custom game settings kept in the prefs, the price, launch
+    [Fact] // Custom game settings kept in the prefs, the price, launch
     public void CustomGame()
     {
         Play.Start("level_unlocked", 12);
@@ -169,7 +169,7 @@ public class HomeTests
         Assert.Equal(15, Globals.I.coinsCustom);
     }
 
-    [Fact] // job 16: with 3 colours and 4 cats duplicates can't be turned off, and the toggle stays on
+    [Fact] // With 3 colours and 4 cats duplicates can't be turned off, and the toggle stays on
     public void DuplicatesStayOnWithFewColours()
     {
         Play.Start("level_unlocked", 12);
@@ -177,7 +177,7 @@ public class HomeTests
         Assert.Equal(1, Play.Pref("custom_withDupl"));
     }
 
-    [Fact] // job 16: saved played tries kept on opening, the try limit kept above them, a colour removed below the cats turns duplicates on
+    [Fact] // Saved played tries kept on opening, the try limit kept above them, a colour removed below the cats turns duplicates on
     public void CustomRulesHold()
     {
         Play.Start("level_unlocked", 12, "custom_mode", 1, "custom_withTry", 1, "custom_enigma_ap", 5, "custom_tryLimit", 8,
@@ -191,7 +191,7 @@ public class HomeTests
         Assert.Equal(3, Play.Pref("custom_enigma_ap"));
     }
 
-    [Fact] // job 17: versus settings kept in the prefs, launch: player one makes the code
+    [Fact] // Versus settings kept in the prefs, launch: player one makes the code
     public void VersusSettings()
     {
         Play.Start("level_unlocked", 12);
@@ -207,7 +207,7 @@ public class HomeTests
         Assert.Equal(4, Globals.I.level.colors.Count);
     }
 
-    [Fact] // job 18: shop names, prices and balances; buying with coins; a free coin and a free life by video
+    [Fact] // Shop names, prices and balances; buying with coins; a free coin and a free life by video
     public void Shop()
     {
         Play.Start("level_unlocked", 30, "coins_count", 30, "Lives_count", 4, "LastLifeRequest", Ago(1));
@@ -230,7 +230,7 @@ public class HomeTests
         finally { Advertisement.ready = false; }
     }
 
-    [Fact] // job 18: the free coin's and life's daily counts hold when the phone's language changes
+    [Fact] // The free coin's and life's daily counts hold when the phone's language changes
     public void VideoCountsSurviveALanguageChange()
     {
         var culture = CultureInfo.CurrentCulture;
@@ -254,7 +254,7 @@ public class HomeTests
         }
     }
 
-    [Fact] // jobs 18 and 20: the free life's offer is worded true with lives left (shop), as with none (a level button)
+    [Fact] // The free life's offer is worded true with lives left (shop), as with none (a level button)
     public void LifeOfferText()
     {
         Play.Start("level_unlocked", 12, "Lives_count", 3, "LastLifeRequest", Ago(1));
@@ -267,7 +267,7 @@ public class HomeTests
         finally { Advertisement.ready = false; }
     }
 
-    [Fact] // job 19: the gift opens every 6 hours: coins, popup, notification, countdown
+    [Fact] // The gift opens every 6 hours: coins, popup, notification, countdown
     public void Gift()
     {
         Play.Start();
@@ -290,7 +290,7 @@ public class HomeTests
         Assert.True(Play.Pref("coins_count") > got);
     }
 
-    [Fact] // job 20: a life lost on leaving after a move, its countdown; with no lives a level button offers a video
+    [Fact] // A life lost on leaving after a move, its countdown; with no lives a level button offers a video
     public void Lives()
     {
         Play.Start("level_unlocked", 12);
@@ -316,7 +316,7 @@ public class HomeTests
         Assert.Contains("Launcher:", Play.Do("tap " + Lv(11)));
     }
 
-    [Fact] // job 21: play services: sign-in on the first launch, label, achievements, leaderboards, sign out
+    [Fact] // Play services: sign-in on the first launch, label, achievements, leaderboards, sign out
     public void PlayServices()
     {
         Play.Start();
@@ -334,7 +334,7 @@ public class HomeTests
         Assert.Contains("[Leaderboards]", Play.Do("show"));
     }
 
-    [Fact] // job 21: signing out shows at once on the open panel: SIGN IN, no achievements or leaderboards
+    [Fact] // Signing out shows at once on the open panel: SIGN IN, no achievements or leaderboards
     public void SignOutShowsAtOnce()
     {
         Play.Start();
@@ -344,7 +344,7 @@ public class HomeTests
         Assert.DoesNotContain("[Leaderboards]", s);
     }
 
-    [Fact] // job 22: links: more games, other games, Facebook, share, app of the day, newsletter, privacy policy
+    [Fact] // Links: more games, other games, Facebook, share, app of the day, newsletter, privacy policy
     public void Links()
     {
         Play.Start();
@@ -360,7 +360,7 @@ public class HomeTests
         Assert.DoesNotContain("%", share);
     }
 
-    [Fact] // job 23: holding the version 5 s gives 10 of each booster, once
+    [Fact] // Holding the version 5 s gives 10 of each booster, once
     public void BetaUnlocker()
     {
         Play.Start();
@@ -372,7 +372,7 @@ public class HomeTests
         Assert.Equal(10, Play.Pref("moremove_time_count"));
     }
 
-    [Fact] // job 24: version number, player names, boosters hidden before 15/25, ad buttons dimmed with no ad, counters
+    [Fact] // Version number, player names, boosters hidden before 15/25, ad buttons dimmed with no ad, counters
     public void ScreenParts()
     {
         Play.Start("level_unlocked", 14, "coins_count", 7);
@@ -394,7 +394,7 @@ public class HomeTests
         Assert.DoesNotContain("[BuyRemoveSlot]", s);
     }
 
-    [Fact] // rule: the custom game's price (CustomSettings.SetCoins): mode, visible lines, time per goal, tries, duplicates, empty slots
+    [Fact] // The custom game's price (CustomSettings.SetCoins): mode, visible lines, time per goal, tries, duplicates, empty slots
     public void CustomPrice()
     {
         Play.Start("level_unlocked", 12);
@@ -416,7 +416,7 @@ public class HomeTests
         Assert.Equal(0, Play.Pref("custom_withDupl"));
     }
 
-    [Fact] // rule: boosters unlock at levels 15 (colour, with 4+ colours) and 25 (slot, with 4+ slots); more time only with a limit; only the pending one is charged
+    [Fact] // Boosters unlock at levels 15 (colour, with 4+ colours) and 25 (slot, with 4+ slots); more time only with a limit; only the pending one is charged
     public void BoosterAvailability()
     {
         Play.Start("level_unlocked", 40, "remove_color_count", 3, "remove_slot_count", 3, "moremove_time_count", 3);
@@ -451,7 +451,7 @@ public class HomeTests
         Host.Frame();
     }
 
-    [Theory] // rule: the gift's coins table by balance (GiftScript.RandomizeValue), at the brackets' edges
+    [Theory] // The gift's coins table by balance (GiftScript.RandomizeValue), at the brackets' edges
     [InlineData(49, 90, 300)]
     [InlineData(50, 4, 10)]
     [InlineData(100, 9, 10)]
@@ -467,7 +467,7 @@ public class HomeTests
         Assert.Equal(balance + coins, Play.Pref("coins_count"));
     }
 
-    [Fact] // rule: lives come back one per 20 minutes from LastLifeRequest (stamp moved on, capped at 5), with the countdown
+    [Fact] // Lives come back one per 20 minutes from LastLifeRequest (stamp moved on, capped at 5), with the countdown
     public void LivesRegeneration()
     {
         Play.Start("level_unlocked", 12, "Lives_count", 1, "LastLifeRequest", Ago(25));
@@ -485,7 +485,7 @@ public class HomeTests
         Assert.DoesNotContain("[MoreLives]", s);
     }
 
-    [Fact] // rule: the free life and coin videos are capped per 23 hours (GlobalManager, SecurePrefs keys)
+    [Fact] // The free life and coin videos are capped per 23 hours (GlobalManager, SecurePrefs keys)
     public void VideoCapsPerDay()
     {
         string now = DateTime.Now.AddHours(-22).ToString(), old = DateTime.Now.AddHours(-24).ToString();
