@@ -77,14 +77,14 @@ public class ColorButton : MonoBehaviour, IPointerClickHandler , IBeginDragHandl
 		_dragged.transform.localScale = Vector3.one;
 		_dragged.transform.position = eventData.pressEventCamera.ScreenToWorldPoint( eventData.position );
 		// Puts the ghost and all its children on the UI layer.
-		SetLayerRecursiv(_dragged,"UI" );
+		SetLayerRecursive(_dragged,"UI" );
 
 	}
 
 	/// <summary>
 	/// Walks the whole hierarchy depth first; a null root is ignored.
 	/// </summary>
-	public void SetLayerRecursiv(GameObject g, string l)
+	public void SetLayerRecursive(GameObject g, string l)
 	{
 		if (g == null)
 			return;
@@ -92,7 +92,7 @@ public class ColorButton : MonoBehaviour, IPointerClickHandler , IBeginDragHandl
 		foreach (Transform tr in g.transform) {
 			if(tr == null) 
 				continue;
-			SetLayerRecursiv(tr.gameObject, l);
+			SetLayerRecursive(tr.gameObject, l);
 		
 		}
 

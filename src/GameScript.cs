@@ -276,22 +276,22 @@ public class GameScript : MonoBehaviour
     public Enums.eColor[] GenerateSolution()
     {
         Enums.eColor[] colors = new Enums.eColor[toGuess];
-        List<Enums.eColor> _availablColors = new List<Enums.eColor>();
+        List<Enums.eColor> availableColors = new List<Enums.eColor>();
         foreach (var c in Globals.I.level.colors)
-            _availablColors.Add(c);
-        if (withEmpty) _availablColors.Add(Enums.eColor.Empty);
+            availableColors.Add(c);
+        if (withEmpty) availableColors.Add(Enums.eColor.Empty);
         // When there are more slots than available colours, a sequence without repeats is
         // impossible, so duplicates are forced on. This also changes the field for the rest of the
         // round.
-        if (toGuess > _availablColors.Count) withDuplicate = true;
+        if (toGuess > availableColors.Count) withDuplicate = true;
 
         for (int i = 0; i < toGuess; i++)
         {
-            int rand = Random.Range(0, _availablColors.Count);
-            colors[i] = _availablColors[rand];
+            int rand = Random.Range(0, availableColors.Count);
+            colors[i] = availableColors[rand];
             // Without duplicates, each colour drawn is removed so it cannot be picked again.
             if (!withDuplicate)
-                _availablColors.RemoveAt(rand);
+                availableColors.RemoveAt(rand);
         }
         // With empty allowed, a code that drew no Empty gets one in a random slot.
         if (withEmpty && !colors.Contains(Enums.eColor.Empty)) colors[Random.Range(0, toGuess)] = Enums.eColor.Empty;

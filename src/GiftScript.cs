@@ -21,7 +21,7 @@ public class GiftScript : MonoBehaviour,IPointerClickHandler{
 		System.TimeSpan diff = now - _lastGift;
 		_6h = new System.TimeSpan(6,0,0);
 		// The first gift is open at once whatever lastGift holds. Resetting _lastGift here only affects
-		// the countdown after redeeming, since ReedemGift sets it again.
+		// the countdown after redeeming, since RedeemGift sets it again.
 		if(diff > _6h || Globals.I.firstGift.val){
 			txtTimer.enabled = false;
 			_btn.interactable = true;
@@ -67,15 +67,15 @@ public class GiftScript : MonoBehaviour,IPointerClickHandler{
 		t.localPosition = Vector3.zero;
 		t.offsetMax = new Vector2(10,10);
 		t.offsetMin = new Vector2(-10,-10);
-		// The value must be drawn before ReedemGift, which credits _value.
+		// The value must be drawn before RedeemGift, which credits _value.
 		RandomizeValue();
-		ReedemGift();
+		RedeemGift();
 		string valueText = "<size=35> +</size>" + _value.ToString();
 		popUp.GetComponent<PopUpScript>().InitGiftPopUp(valueText, coin,TextManager.translate["res_next"].ToUpper(), null);
 		SoundEventManager.I.Play(AudioCollection.I.sfx_menu_gift, 0.85f);
 	}
 
-	public void ReedemGift(){
+	public void RedeemGift(){
 		txtTimer.enabled = true;
 		_btn.interactable = false;
 		_available = false;

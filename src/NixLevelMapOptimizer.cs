@@ -229,7 +229,7 @@ public class NixLevelMapOptimizer : MonoBehaviour
         if (ScrollRatio % 2 == 1)
         {
             OnScrollLevelButtons(arg0);
-            OnScrollLevelPackButons(arg0);
+            OnScrollLevelPackButtons(arg0);
 
             OnScrollLevelMaps(arg0);
             OnScrollLevelMapItems(arg0);
@@ -309,7 +309,7 @@ public class NixLevelMapOptimizer : MonoBehaviour
             }
         }
     }
-    void OnScrollLevelPackButons(Vector2 arg0)
+    void OnScrollLevelPackButtons(Vector2 arg0)
     {
         int first_show_index = 0;
 

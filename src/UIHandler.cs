@@ -362,7 +362,7 @@ public class UIHandler : MonoBehaviour
         particle.GetComponent<ParticleSystem>().startSize = size;
     }
 
-    public static void SetTrunVersus(int i)
+    public static void SetTurnVersus(int i)
     {
         // Even turn indices belong to player 1, odd ones to player 2.
         I.p1Score.turn = i % 2 == 0;
@@ -926,10 +926,10 @@ public class UIHandler : MonoBehaviour
 
     public static void ActivateToast(string key)
     {
-        I.StartCoroutine(I.ActivateT(key));
+        I.StartCoroutine(I.ToastRoutine(key));
     }
 
-    public IEnumerator ActivateT(string key)
+    public IEnumerator ToastRoutine(string key)
     {
         sameTryToast.SetActive(true);
         yield return new WaitForSeconds(0.05f);
@@ -939,10 +939,10 @@ public class UIHandler : MonoBehaviour
 
         yield return new WaitForSeconds(2f);
 
-        DesactivateToast();
+        DeactivateToast();
     }
 
-    public void DesactivateToast()
+    public void DeactivateToast()
     {
         sameTryToast.SetActive(false);
     }

@@ -102,7 +102,7 @@ public class Versus : AbstractMode
         set
         {
             _round = value;
-            UIHandler.SetTrunVersus(value % 2 + 1);
+            UIHandler.SetTurnVersus(value % 2 + 1);
             UIHandler.SetTurn(value, false);
             tries = maxtries;
             time = startTime;
