@@ -361,9 +361,9 @@ public class LevelSetterManager : MonoBehaviour
             text += "\t";
             text += (l.withEmpty) ? 1 : 0;
             text += "\t";
-            text += (l.withDuplicate) ? 1 : 0; ;
+            text += (l.withDuplicate) ? 1 : 0;
             text += "\t";
-            text += (l.isBoss) ? 1 : 0; ;
+            text += (l.isBoss) ? 1 : 0;
             text += "\t";
             text += l.tries;
             text += "\t";

@@ -100,7 +100,7 @@ public class NixLevelMapOptimizer : MonoBehaviour
         {
             // Abs keeps the prefab index non-negative for i = -1; e.g. with 3 prefabs, -1 % 3 is
             // -1, giving prefab 1.
-            GameObject g = Instantiate(prefabBackground[Mathf.Abs(i % this.prefabBackground.Length)]) as GameObject;
+            GameObject g = Instantiate(prefabBackground[Mathf.Abs(i % this.prefabBackground.Length)]);
 
             g.transform.SetParent(this.transform);
             // Each new segment goes to sibling index 0 so backgrounds render behind the buttons
@@ -134,7 +134,7 @@ public class NixLevelMapOptimizer : MonoBehaviour
                         // point, so spare points stay empty.
                         if (maxItemsAmount > levelIdxCounter)
                         {
-                            GameObject go = Instantiate(prefabLevelButton) as GameObject;
+                            GameObject go = Instantiate(prefabLevelButton);
                             go.transform.SetParent(transform);
                             go.name = "Map" + Common.int2String00(i) + "LevelIdx" + Common.int2String0000(levelIdxCounter + levelIdxStart);
 
@@ -163,7 +163,7 @@ public class NixLevelMapOptimizer : MonoBehaviour
                         // mode.
                         if (LevelsManagerPrefab.Instance.packCount > levelIdxStart + levelIdxCounter)
                         {
-                            GameObject go = Instantiate(prefabPackButton) as GameObject;
+                            GameObject go = Instantiate(prefabPackButton);
                             go.transform.SetParent(this.transform);
                             go.name = "Map" + Common.int2String00(i) + "LevelIdx" + Common.int2String0000(levelIdxCounter);
                             go.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
